@@ -1,0 +1,19 @@
+using System.Runtime.InteropServices;
+
+namespace VelteVan.Win.netcore.Services
+{
+    public class ConnetionService
+    {
+        [DllImport("wininet.dll")]
+        private static extern bool InternetGetConnectedState(out int Description, int ReservedValue);
+
+        /// <summary>
+        /// Checking the Connection to the internet
+        /// </summary>
+        public static bool IsConnectedToInternet()
+        {
+            bool returnValue = InternetGetConnectedState(out int Desc, 0);
+            return returnValue;
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Renvavex.Printing
+{
+    public static class PrinterSettingsEx
+    {
+        public static IEnumerable<string> AsEnumerable(this System.Drawing.Printing.PrinterSettings.StringCollection collection)
+        {
+            foreach (object item in System.Drawing.Printing.PrinterSettings.InstalledPrinters)
+            {
+                yield return item.ToString();
+            }
+        }
+    }
+}

@@ -1,0 +1,25 @@
+namespace Renvavex.Printing
+{
+    using System.Drawing.Printing;
+
+	public class StringPrinter : IPrinter
+	{
+        private bool _printOnCenter;
+
+		public event PrintEventHandler EndPrint;
+
+		public StringPrinter(bool printOnCenter)
+		{
+			this._printOnCenter = printOnCenter;
+		}
+
+		public void Print(object content)
+		{
+
+            ReceiptPrinter receiptPrinter = new ReceiptPrinter(_printOnCenter);
+
+            receiptPrinter.PrintString((string)content);
+		}
+
+	}
+}

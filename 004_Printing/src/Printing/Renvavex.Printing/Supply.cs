@@ -1,0 +1,5 @@
+namespace Renvavex.Printing.Models
+{
+	public class Supply : Moviment { }
+ 
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Renvavex.WeighingScale
+{
+    public interface IWeighingScale
+    {
+        event EventHandler<WeightData> OnWeigthReaded;
+    }
+}
