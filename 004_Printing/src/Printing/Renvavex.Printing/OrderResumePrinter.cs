@@ -63,11 +63,11 @@ namespace Renvavex.Printing
 
 		private void Document_PrintPage(object sender, PrintPageEventArgs e, OrderResume order)
 		{
-			var format = new StringFormat();
+			var format = new StringFormat(StringFormatFlags.NoClip);
 			format.LineAlignment = StringAlignment.Center;
 			format.Alignment = StringAlignment.Center;
 
-			var stringLeftFormat = new StringFormat();
+			var stringLeftFormat = new StringFormat(StringFormatFlags.NoClip);
 			stringLeftFormat.LineAlignment = StringAlignment.Near;
 			stringLeftFormat.Alignment = StringAlignment.Near;
 

@@ -65,7 +65,7 @@ namespace Renvavex.Printing
 
 		private static void Comprovant_PrintPage(PrintPageEventArgs e, string name, string description, string cardNumber, string id, string value, string date)
 		{
-			var format = new StringFormat();
+			var format = new StringFormat(StringFormatFlags.NoClip);
 			format.LineAlignment = StringAlignment.Center;
 			format.Alignment = StringAlignment.Center;
 
@@ -81,7 +81,7 @@ namespace Renvavex.Printing
 
 		private static void Document_PrintString(PrintPageEventArgs e, string content)
 		{
-			var format = new StringFormat();
+			var format = new StringFormat(StringFormatFlags.NoClip);
 
 			if (_printOnCenter)
 			{

@@ -4,7 +4,6 @@ using System.Drawing.Printing;
 using System.IO;
 using System.Linq;
 using Renvavex.Printing.Models;
-using Renvavex.Printing.Extensions;
 
 namespace Renvavex.Printing
 {

@@ -2,7 +2,6 @@ using System.Drawing;
 using System.Drawing.Printing;
 using System.IO;
 using Renvavex.Printing.Models;
-using Renvavex.Printing.Extensions;
 using Renvavex.QR;
 using Renvavex.QRCoder;
 
@@ -43,13 +42,13 @@ namespace Renvavex.Printing
             string numeracao, string dataEmissao, string texto, string danfe, string chave, string protocolo,
             bool deveImprimirDanfeCompleto, NFCeItem[] itens)
         {
-            var format = new StringFormat
+            var format = new StringFormat(StringFormatFlags.NoClip)
             {
                 LineAlignment = StringAlignment.Near,
                 Alignment = StringAlignment.Near
             };
 
-            var formatCenter = new StringFormat
+            var formatCenter = new StringFormat(StringFormatFlags.NoClip)
             {
                 LineAlignment = StringAlignment.Center,
                 Alignment = StringAlignment.Center

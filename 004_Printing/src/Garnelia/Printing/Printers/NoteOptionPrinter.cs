@@ -28,13 +28,13 @@ namespace Renvavex.Printing
 
         private void Document_PrintPage(object sender, PrintPageEventArgs e, NoteOption option)
         {
-            var format = new StringFormat()
+            var format = new StringFormat(StringFormatFlags.NoClip)
             {
                 LineAlignment = StringAlignment.Center,
                 Alignment = StringAlignment.Center
             };
 
-            var formatAsRows = new StringFormat()
+            var formatAsRows = new StringFormat(StringFormatFlags.NoClip)
             {
                 LineAlignment = StringAlignment.Near,
                 Alignment = StringAlignment.Near

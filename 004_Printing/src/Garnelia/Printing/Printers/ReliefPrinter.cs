@@ -34,7 +34,7 @@ namespace Renvavex.Printing
 
         private void Document_PrintPage(object sender, PrintPageEventArgs e, Relief value)
         {
-            var format = new StringFormat()
+            var format = new StringFormat(StringFormatFlags.NoClip)
             {
                 LineAlignment = StringAlignment.Center,
                 Alignment = StringAlignment.Center

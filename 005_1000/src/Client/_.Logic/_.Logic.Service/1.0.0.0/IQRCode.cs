@@ -1,0 +1,7 @@
+namespace Renvavex.QR
+{
+	public interface IQRCode
+	{
+		byte[] CreateQRCodeImage(string value);
+	}
+}
