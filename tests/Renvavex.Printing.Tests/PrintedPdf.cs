@@ -7,13 +7,13 @@ using System.Threading;
 
 namespace Renvavex.Printing.Tests
 {
-	/// <summary>Runs a print job and reads back the text of the PDFs that cups-pdf made of it.</summary>
+	/// <summary>Runs a print job and reads back the PDFs that cups-pdf made of it: their text and how many images they hold.</summary>
 	public static class PrintedPdf
 	{
-		static readonly string Folder = Path.Combine(Environment.GetEnvironmentVariable("HOME") ?? "/root", "PDF");
+		static readonly string Folder = Path.Combine(Environment.GetEnvironmentVariable("HOME") ?? "", "PDF");
 		static readonly object Lock = new object();
 
-		public static string Text(Action print, int expectedFiles = 1, int waitMs = 15000)
+		public static (string Text, int Images, int Files) Print(Action print, int expectedFiles = 1)
 		{
 			lock (Lock)
 			{
@@ -21,14 +21,15 @@ namespace Renvavex.Printing.Tests
 				print();
 				var found = new List<string>();
 				var watch = Stopwatch.StartNew();
-				while (watch.ElapsedMilliseconds < waitMs)
+				while (watch.ElapsedMilliseconds < (expectedFiles == 0 ? 3000 : 20000))
 				{
 					found = Files().Where(f => !before.Contains(f)).ToList();
-					if (found.Count >= expectedFiles && found.All(Complete)) break;
+					if (expectedFiles > 0 && found.Count >= expectedFiles && found.All(Complete)) break;
 					Thread.Sleep(200);
 				}
-				if (expectedFiles == 0) Thread.Sleep(0);
-				return string.Join("\n", found.OrderBy(File.GetLastWriteTimeUtc).Select(ToText));
+				var files = found.OrderBy(File.GetLastWriteTimeUtc).ToList();
+				var images = files.Sum(f => Run("pdfimages", $"-list \"{f}\"").Split('\n').Count(l => l.Contains(" image ")));
+				return (string.Join("\n", files.Select(f => Run("pdftotext", $"\"{f}\" -"))), images, files.Count);
 			}
 		}
 
@@ -36,12 +37,12 @@ namespace Renvavex.Printing.Tests
 
 		static bool Complete(string file) => new FileInfo(file).Length > 0 && File.ReadAllText(file).TrimEnd().EndsWith("%%EOF");
 
-		static string ToText(string file)
+		static string Run(string command, string arguments)
 		{
-			var process = Process.Start(new ProcessStartInfo("pdftotext", $"-layout \"{file}\" -") { RedirectStandardOutput = true, UseShellExecute = false });
-			var text = process.StandardOutput.ReadToEnd();
+			var process = Process.Start(new ProcessStartInfo(command, arguments) { RedirectStandardOutput = true, UseShellExecute = false });
+			var output = process.StandardOutput.ReadToEnd();
 			process.WaitForExit();
-			return text;
+			return output;
 		}
 	}
 }
