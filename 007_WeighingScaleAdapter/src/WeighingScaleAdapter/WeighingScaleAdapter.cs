@@ -42,7 +42,7 @@ namespace Renvavex.WeighingScale
         private void DataReceivedHandler(object sender, SerialDataReceivedEventArgs e)
         {
             String indata = ((SerialPort)sender).ReadExisting();
-            string[] trimmedData = indata.Split("\r");
+            string[] trimmedData = indata.Split('\r');
             double value = 0;
 
             if(trimmedData[0].Length > 0 && Double.TryParse(trimmedData[0].Substring(1),out value))

@@ -26,7 +26,7 @@ namespace VelteVan.Win.netcore.AntiCorruption.Adapters
         {
             List<bool> results = new List<bool>();
 
-            var subText = printObject.details.GroupBy(detail => detail.printerName)
+            var subText = printObject.details.GroupBy(detail => detail.printerName ?? "")
                                         .ToDictionary(gdc => gdc.Key, gdc => gdc.ToList());
 
             foreach (KeyValuePair<string, List<OrderDetailResume>> kvp in subText)

@@ -1,0 +1,14 @@
+namespace Renvavex.Domain.Constant
+{
+    /// <summary>Card brands as SiTef codes them (TipoCampo 132).</summary>
+    public enum CardBrandEnum
+    {
+        Outros = 0,
+        Visa = 1,
+        Mastercard = 2,
+        AmericanExpress = 4,
+        Jcb = 11,
+        Maestro = 20001,
+        VisaElectron = 20002
+    }
+}

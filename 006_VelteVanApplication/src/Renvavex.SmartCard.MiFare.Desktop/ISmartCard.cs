@@ -1,0 +1,9 @@
+using System;
+
+namespace Renvavex.SmartCard.MiFare.Desktop
+{
+    public interface ISmartCard
+    {
+        event EventHandler<CardData> OnCardReaded;
+    }
+}

@@ -1,0 +1,10 @@
+namespace Renvavex.SmartCard.MiFare.Desktop
+{
+    public static class SmartCardFactory
+    {
+        public static ISmartCard Create()
+        {
+            return new PcscSmartCard();
+        }
+    }
+}
