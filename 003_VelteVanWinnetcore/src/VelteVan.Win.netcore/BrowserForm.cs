@@ -1,7 +1,6 @@
 using CefSharp;
 using CefSharp.WinForms;
 using VelteVan.Application.Adapters;
-using VelteVan.Application.Resourcers;
 using VelteVan.Application.Services;
 using VelteVan.Application.ViewModels.Configuration;
 using VelteVan.Win.netcore.Adapters;

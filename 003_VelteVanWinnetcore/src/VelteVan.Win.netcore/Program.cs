@@ -17,6 +17,7 @@ using System.Windows.Forms;
 
 namespace VelteVan.Win.netcore
 {
+    using Application = System.Windows.Forms.Application;
     public class Program
     {
         [STAThread]
@@ -137,7 +138,6 @@ namespace VelteVan.Win.netcore
         }
         private static void ConfigApplication(Logger serilogLogger)
         {
-            Application.SetHighDpiMode(HighDpiMode.SystemAware);
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             Application.SetUnhandledExceptionMode(UnhandledExceptionMode.CatchException);

@@ -19,8 +19,8 @@ namespace VelteVan.Application.Services
                 string path = Path.Combine(Directory.GetCurrentDirectory(), "Orders");
                 Directory.CreateDirectory(path);
 
-                var task1 = File.WriteAllTextAsync(Path.Combine(path, $"Request_{id}.txt"), request);
-                var task2 = File.WriteAllTextAsync(Path.Combine(path, $"Response_{id}.txt"), response);
+                var task1 = Task.Run(() => File.WriteAllText(Path.Combine(path, $"Request_{id}.txt"), request));
+                var task2 = Task.Run(() => File.WriteAllText(Path.Combine(path, $"Response_{id}.txt"), response));
 
                 await Task.WhenAll(task1, task2);
 
