@@ -87,14 +87,16 @@ namespace CefSharp
 	public class JavascriptObjectRepository
 	{
 		private readonly WinForms.ChromiumWebBrowser browser;
-		internal readonly Dictionary<string, object> Objects = new Dictionary<string, object>();
+		internal readonly Dictionary<string, (object Value, bool IsAsync)> Objects = new Dictionary<string, (object, bool)>();
 
 		internal JavascriptObjectRepository(WinForms.ChromiumWebBrowser browser) { this.browser = browser; }
 
 		public bool HasBoundObjects { get { lock (browser.Sync) return Objects.Count > 0; } }
 
-		// The object becomes a global of the current page and of every page loaded later.
-		public void Register(string name, object objectToBind, bool isAsync = false, BindingOptions options = null) => browser.Bind(name, objectToBind);
+		// The object becomes a global of the current page and of every page loaded later. Its methods take a page's plain
+		// objects as objects of their parameters' types and numbers as enums (Jint's conversion, as the default binder's);
+		// isAsync: each method answers a Promise of what it returns, rejected with the message of what it throws.
+		public void Register(string name, object objectToBind, bool isAsync = false, BindingOptions options = null) => browser.Bind(name, objectToBind, isAsync);
 
 		public void UnRegisterAll() { lock (browser.Sync) Objects.Clear(); }
 	}

@@ -20,7 +20,9 @@ namespace CefSharp.WinForms
 	public class ChromiumWebBrowser : Control, IWebBrowser, IBrowserHost
 	{
 		private const string Prelude = "var location = { href: __address }; var document = { title: __title, body: { textContent: __text } };" +
-			"var console = { log: function () { __log(Array.prototype.map.call(arguments, function (a) { return a !== null && typeof a === 'object' ? JSON.stringify(a) : String(a); }).join(' ')); } };";
+			"var console = { log: function () { __log(Array.prototype.map.call(arguments, function (a) { return a !== null && typeof a === 'object' ? JSON.stringify(a) : String(a); }).join(' ')); } };" +
+			"function __async(target) { return new Proxy(target, { get: function (t, name) { var member = t[name]; return typeof member !== 'function' ? member : function () {" +
+			" try { return Promise.resolve(member.apply(t, arguments)); } catch (e) { return Promise.reject(e.message); } }; } }); }";
 		private static readonly TimeSpan PromiseTimeout = TimeSpan.FromSeconds(30);
 
 		internal readonly object Sync = new object();
@@ -99,13 +101,21 @@ namespace CefSharp.WinForms
 			devTools.Show();
 		});
 
-		internal void Bind(string name, object value)
+		internal void Bind(string name, object value, bool isAsync)
 		{
 			lock (Sync)
 			{
-				JavascriptObjectRepository.Objects[name] = value;
-				engine?.SetValue(name, value);
+				JavascriptObjectRepository.Objects[name] = (value, isAsync);
+				if (engine != null)
+					SetGlobal(name, value, isAsync);
 			}
+		}
+
+		private void SetGlobal(string name, object value, bool isAsync)
+		{
+			engine.SetValue(name, value);
+			if (isAsync)
+				engine.Execute(name + " = __async(" + name + ");");
 		}
 
 		protected override void OnHandleCreated(EventArgs e)
@@ -144,11 +154,11 @@ namespace CefSharp.WinForms
 				if (IsDisposed)
 					return;
 				source = html;
-				engine = new Engine(o => o.SetTypeResolver(new TypeResolver { MemberNameComparer = StringComparer.OrdinalIgnoreCase }).ExperimentalFeatures = ExperimentalFeature.TaskInterop);
+				engine = new Engine(o => o.SetTypeResolver(new TypeResolver { MemberNameComparer = StringComparer.OrdinalIgnoreCase }).CatchClrExceptions().ExperimentalFeatures = ExperimentalFeature.TaskInterop);
 				engine.SetValue("__address", url).SetValue("__title", Match(html, "<title[^>]*>(.*?)</title>"))
 					.SetValue("__text", PageText(html)).SetValue("__log", new Action<string>(Console.WriteLine)).Execute(Prelude);
 				foreach (var bound in JavascriptObjectRepository.Objects)
-					engine.SetValue(bound.Key, bound.Value);
+					SetGlobal(bound.Key, bound.Value.Value, bound.Value.IsAsync);
 				foreach (Match script in Regex.Matches(error == null ? html : "", "<script[^>]*>(.*?)</script>", RegexOptions.Singleline | RegexOptions.IgnoreCase))
 				{
 					try { engine.Execute(script.Groups[1].Value); }

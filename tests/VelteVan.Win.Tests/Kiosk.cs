@@ -23,14 +23,14 @@ namespace VelteVan.Win.Tests
         private readonly TextWriter originalConsole = Console.Out;
         private readonly Thread uiThread;
 
-        public Kiosk(string settingsSiteUrl = null)
+        public Kiosk(string settingsSiteUrl = null, Serilog.Core.Logger logger = null)
         {
             Console.SetOut(TextWriter.Synchronized(console));
             var shown = new ManualResetEventSlim();
             uiThread = new Thread(() =>
             {
                 var generateHostBuilder = typeof(Program).GetMethod("GenerateHostBuilder", BindingFlags.NonPublic | BindingFlags.Static);
-                var host = (IHost)generateHostBuilder.Invoke(null, new object[] { new LoggerConfiguration().CreateLogger(), "VelteVan.Win.Tests" });
+                var host = (IHost)generateHostBuilder.Invoke(null, new object[] { logger ?? new LoggerConfiguration().CreateLogger(), "VelteVan.Win.Tests" });
                 var services = host.Services.CreateScope().ServiceProvider;
                 if (settingsSiteUrl != null)
                     services.GetRequiredService<AppConfig>().SettingsSiteUrl = settingsSiteUrl;
