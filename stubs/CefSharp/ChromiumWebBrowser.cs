@@ -3,7 +3,8 @@
 // text. A page's document is only its title and text (document.title, document.body.textContent), its location.href the
 // address. Jint is not thread-safe: every use of the page's engine holds Sync, a re-entrant lock, so a page calling a .NET
 // object that calls back into the page on the same thread goes on. Loads run one after another on a background thread,
-// as CEF raises its events on threads of its own.
+// as CEF raises its events on threads of its own. When the Task of a bound method ends, the page's pending promise jobs run
+// at once, as Chromium settles the method's Promise then.
 using System;
 using System.Drawing;
 using System.Linq;
@@ -13,11 +14,12 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Jint;
+using Jint.Native;
 using Jint.Runtime.Interop;
 
 namespace CefSharp.WinForms
 {
-	public class ChromiumWebBrowser : Control, IWebBrowser, IBrowserHost
+	public class ChromiumWebBrowser : Control, IWebBrowser, IBrowserHost, IObjectConverter
 	{
 		private const string Prelude = "var location = { href: __address }; var document = { title: __title, body: { textContent: __text } };" +
 			"var console = { log: function () { __log(Array.prototype.map.call(arguments, function (a) { return a !== null && typeof a === 'object' ? JSON.stringify(a) : String(a); }).join(' ')); } };" +
@@ -32,6 +34,7 @@ namespace CefSharp.WinForms
 		private Engine engine;
 		private string source;
 		private bool initialized;
+		private bool converting;
 
 		public ChromiumWebBrowser(string address)
 		{
@@ -154,7 +157,7 @@ namespace CefSharp.WinForms
 				if (IsDisposed)
 					return;
 				source = html;
-				engine = new Engine(o => o.SetTypeResolver(new TypeResolver { MemberNameComparer = StringComparer.OrdinalIgnoreCase }).CatchClrExceptions().ExperimentalFeatures = ExperimentalFeature.TaskInterop);
+				engine = new Engine(o => o.SetTypeResolver(new TypeResolver { MemberNameComparer = StringComparer.OrdinalIgnoreCase }).CatchClrExceptions().AddObjectConverter(this).ExperimentalFeatures = ExperimentalFeature.TaskInterop);
 				engine.SetValue("__address", url).SetValue("__title", Match(html, "<title[^>]*>(.*?)</title>"))
 					.SetValue("__text", PageText(html)).SetValue("__log", new Action<string>(Console.WriteLine)).Execute(Prelude);
 				foreach (var bound in JavascriptObjectRepository.Objects)
@@ -171,6 +174,29 @@ namespace CefSharp.WinForms
 			else
 				FrameLoadEnd?.Invoke(this, new FrameLoadEndEventArgs());
 			LoadingStateChanged?.Invoke(this, new LoadingStateChangedEventArgs(false));
+		}
+
+		// Under Sync: Jint makes the Promise of a Task and, when the Task ends, queues its settling in the page's jobs; this
+		// continuation, registered after Jint's, then runs those jobs while the page is still the one shown.
+		bool IObjectConverter.TryConvert(Engine page, object value, out JsValue result)
+		{
+			result = null;
+			if (converting || !(value is Task task))
+				return false;
+			converting = true;
+			try { result = JsValue.FromObject(page, task); }
+			finally { converting = false; }
+			task.ContinueWith(_ => Task.Run(() =>
+			{
+				lock (Sync)
+				{
+					if (engine != page)
+						return;
+					page.Advanced.ProcessTasks();
+					ShowPage();
+				}
+			}), TaskContinuationOptions.ExecuteSynchronously);
+			return true;
 		}
 
 		private static string Read(Uri uri)

@@ -156,8 +156,13 @@ namespace VelteVan.Win.Tests
             AssertHolds(invoice.Text, "Restaurante Bom Prato", "Feijoada", "Total R$ 25,00", "135260000123456");
             Assert.Equal(1, invoice.Images);
 
-            var text = PrintedPdf.Print(() => Assert.Equal("true", totem.Run("return await printService.printString('primeira linha\\nsegunda linha');")));
+            // The app page's own script awaits the printing; nothing else runs in the page until it gets its answer.
+            var app = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "pages", "app.html");
+            var text = PrintedPdf.Print(() => totem.Kiosk.Browser.LoadHtml(File.ReadAllText(app).Replace("</body>",
+                "<script>(async () => log('impresso ' + await printService.printString('primeira linha\\nsegunda linha')))();</script></body>")));
+            Kiosk.WaitFor(() => PageLog.Contains("app: impresso true"), "the page's answer", 10);
             Assert.Matches("primeira linha\\s*\n\\s*segunda linha", text.Text);
+            totem.Kiosk.Browser.Load(new Uri(app).AbsoluteUri);
 
             var image = PrintedPdf.Print(() => Assert.Equal("true", totem.Run("return await printService.printImage({ documentName: 'imagem', " +
                 "imageToPrint: 'data:image/png;base64,iVBORw0KGgoAAAANSUhEUgAAAAgAAAAECAIAAAA8r+mnAAAAEklEQVR4nGP4z8CAFWEXJUsCAFpeH+EeQoQoAAAAAElFTkSuQmCC' });")));
