@@ -735,6 +735,8 @@ namespace Renvavex.TEF.Linx
 
             byte[] bDados = Encoding.ASCII.GetBytes(string.Format("{0,-2048}", sDados).ToCharArray());
             
+            dllTransacaoEspecial = (_TransacaoEspecial)GetDelegateFromDLL("TransacaoEspecial", typeof(_TransacaoEspecial));
+
             int iRetorno = dllTransacaoEspecial(iCodigoTransacao, bDados);
 
             if (iRetorno == 0)

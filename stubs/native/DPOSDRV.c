@@ -4,6 +4,7 @@
    value 000000001234 -> 042234), shows one message through the display callback registered with RegPDVDisplayTerminal
    ("sem telas" mode), and starts the log of the last transaction, kept in DPOSDRV.LOG beside this library as the real
    DLL keeps its files; confirming, undoing and finalising add to that log and ObtemLogUltimaTransacao reads it.
+   TransacaoEspecial writes "TRANSACAO ESPECIAL " and its transaction code at the start of its data buffer.
    Every RegPDV* keeps its callback. The other functions leave their buffers as they are. */
 #define _GNU_SOURCE
 #include <dlfcn.h>
@@ -80,6 +81,7 @@ int TransacaoRecargaCelular(const char *area, const char *telefone, char *n) { r
 int BuscaTabelaDTEF(int tipoTabela, char *n) { return transacao(__func__, NULL, NULL, n); }
 int TransacaoVendaPOS(char *a, char *b, char *c, char *d, char *e, char *f, char *v, char *g, char *h, char *i, char *j, char *k, char *n)
 { return transacao(__func__, v, NULL, n); }
+int TransacaoEspecial(int codigo, char *dados) { char texto[32]; memcpy(dados, texto, snprintf(texto, sizeof texto, "TRANSACAO ESPECIAL %02d", codigo)); return 0; }
 int TransacaoEstornoVendaPOS(char *a, char *b, char *c, char *d, char *e, char *f, char *g, char *h, char *n) { return transacao(__func__, NULL, NULL, n); }
 
 ANOTA(ConfirmaCartao) ANOTA(ConfirmaCartaoCredito) ANOTA(ConfirmaCartaoDebito) ANOTA(ConfirmaCartaoFrota) ANOTA(ConfirmaCartaoVoucher)

@@ -42,6 +42,28 @@ namespace Renvavex.TEF.Tests
 		}
 
 		[Fact]
+		public void InstalmentSaleHandsBackTheControlNumberThatConfirmsIt()
+		{
+			var tef = new IntegracaoLinxDTEF();
+
+			Assert.Equal(0, tef.TransacaoCartaoParceleMaisCompleta(99.9m, 8, out int controle, 1, 3, 33.3m, 10, false));
+			Assert.Equal(8990, controle);
+			Assert.Equal(0, tef.ConfirmaCartao(controle));
+
+			Assert.Equal("TransacaoCartaoParceleMaisCompleta valor=000000009990 cupom=000008 controle=008990 ConfirmaCartao controle=008990", LogUltimaTransacao(tef));
+		}
+
+		[Fact]
+		public void SpecialTransactionAnswersTheDllsDataForItsCode()
+		{
+			string dados = null;
+
+			Assert.Equal(0, new IntegracaoLinxDTEF().TransacaoEspecial(27, ref dados));
+
+			Assert.Equal("TRANSACAO ESPECIAL 27", dados.Trim());
+		}
+
+		[Fact]
 		public void WithoutScreensTheDllMessageReachesDisplayTerminal()
 		{
 			var telas = new Telas();

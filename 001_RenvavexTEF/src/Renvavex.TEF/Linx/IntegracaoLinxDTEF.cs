@@ -322,10 +322,11 @@ namespace Renvavex.TEF.Linx
         }
 
 
-        public Int32 TransacaoCartaoParceleMaisCompleta( Decimal dValorTransacao, Int32 iNumeroCupom, Int32 iNumeroControle,
+        public Int32 TransacaoCartaoParceleMaisCompleta( Decimal dValorTransacao, Int32 iNumeroCupom, out Int32 iNumeroControle,
                                                         Int32 iCodigoTabela, Int32 iNumeroParcelas, Decimal dValorParcela,
                                                         Int32 iVencimentoPrimeiraParcela, Boolean bPermiteAlteracao)
         {
+            iNumeroControle=0;
             StringBuilder sValorTransacao = new StringBuilder(FormataValorDPOS(12,dValorTransacao));
             StringBuilder sNumeroCupom = new StringBuilder(String.Format("{0:d6}",iNumeroCupom));
             StringBuilder sNumeroControle = new StringBuilder("0000000");
