@@ -7,9 +7,9 @@ using System.Text;
 namespace Renvavex.TEF.SoftwareExpress
 {
     /// <summary>
-    /// Card payments through Software Express' CliSiTef, by its interactive API: ConfiguraIntSiTefInterativoEx once,
-    /// then for each function IniciaFuncaoSiTefInterativo and ContinuaFuncaoSiTefInterativo while it answers 10000,
-    /// and FinalizaFuncaoSiTefInterativo to confirm.
+    /// Pagamentos com cartão pelo CliSiTef da Software Express, pela sua API interativa: ConfiguraIntSiTefInterativoEx uma vez,
+    /// depois, para cada função, IniciaFuncaoSiTefInterativo e ContinuaFuncaoSiTefInterativo enquanto esta responder 10000,
+    /// e FinalizaFuncaoSiTefInterativo para confirmar.
     /// </summary>
     public class IntegracaoSoftwareExpress
     {
@@ -17,7 +17,7 @@ namespace Renvavex.TEF.SoftwareExpress
         private const int Continuar = 10000;
         private const int FuncaoCancelamento = 200;
 
-        // TipoCampo codes of the fields handed over (command 0) or read
+        // Códigos TipoCampo dos campos entregues (comando 0) ou lidos
         private const int ComprovanteViaCliente = 121;
         private const int TipoCartao = 132;
         private const int NsuHost = 134;
@@ -36,7 +36,7 @@ namespace Renvavex.TEF.SoftwareExpress
         [DllImport(CliSiTef)]
         private static extern int IniciaFuncaoSiTefInterativo(int funcao, string valor, string cupomFiscal, string dataFiscal, string horaFiscal, string operador, string paramAdic);
 
-        // TipoCampo is a long * of 32 bits (Windows)
+        // TipoCampo é um long * de 32 bits (Windows)
         [DllImport(CliSiTef)]
         private static extern int ContinuaFuncaoSiTefInterativo(ref int comando, ref int tipoCampo, ref short tamMinimo, ref short tamMaximo, byte[] buffer, int tamBuffer, int continua);
 
@@ -77,7 +77,7 @@ namespace Renvavex.TEF.SoftwareExpress
             FinalizaFuncaoSiTefInterativo(1, cupom, data.ToString("yyyyMMdd"), data.ToString("HHmmss"), "");
         }
 
-        /// <summary>Cancels a sale, answering the value and date CliSiTef asks for from ValorACancelar and DataTransacao, and confirms the cancellation.</summary>
+        /// <summary>Cancela uma venda, respondendo o valor e a data que o CliSiTef pede com ValorACancelar e DataTransacao, e confirma o cancelamento.</summary>
         public int CancelarVenda(TransactionTypeEnum tipo, double valor, string cupom, DateTime data, string operador)
         {
             TipoTransacao = tipo;
@@ -111,9 +111,9 @@ namespace Renvavex.TEF.SoftwareExpress
                     case 0:
                         GuardaCampo(tipoCampo, mensagem);
                         break;
-                    case 23: // asks whether to interrupt: no
+                    case 23: // pergunta se deve interromper: não
                         break;
-                    case 20: // the reads: yes/no, menu, field, cheque, money, bar code, masked field, menu
+                    case 20: // as leituras: sim/não, menu, campo, cheque, valor, código de barras, campo mascarado, menu
                     case 21:
                     case 29:
                     case 30:
@@ -126,7 +126,7 @@ namespace Renvavex.TEF.SoftwareExpress
                         if (resposta == null)
                             continua = -1;
                         break;
-                    default: // messages to show or clear
+                    default: // mensagens a mostrar ou apagar
                         NotificationReceived?.Invoke(this, new SitefAPIEventArgs(comando, mensagem));
                         break;
                 }

@@ -2,7 +2,7 @@ using System;
 
 namespace Renvavex.TEF.SoftwareExpress
 {
-    /// <summary>A message CliSiTef asks the automation to show (its command code and text).</summary>
+    /// <summary>Uma mensagem que o CliSiTef pede à automação que mostre (o código do comando e o texto).</summary>
     public class SitefAPIEventArgs : EventArgs
     {
         public SitefAPIEventArgs(int comando, string mensagem)

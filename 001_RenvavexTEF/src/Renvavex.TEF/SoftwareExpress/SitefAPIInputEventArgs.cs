@@ -2,7 +2,7 @@ using System;
 
 namespace Renvavex.TEF.SoftwareExpress
 {
-    /// <summary>A field CliSiTef asks the automation to read; the handler sets Resultado, or leaves it null to give up.</summary>
+    /// <summary>Um campo que o CliSiTef pede à automação que leia; quem trata o evento preenche Resultado, ou o deixa nulo para desistir.</summary>
     public class SitefAPIInputEventArgs : EventArgs
     {
         public SitefAPIInputEventArgs(string mensagem, int minimo, int maximo)

@@ -1,6 +1,6 @@
 namespace Renvavex.Domain.Constant
 {
-    /// <summary>Card brands as SiTef codes them (TipoCampo 132).</summary>
+    /// <summary>Bandeiras de cartão como o SiTef as codifica (TipoCampo 132).</summary>
     public enum CardBrandEnum
     {
         Outros = 0,

@@ -1,6 +1,6 @@
 namespace Renvavex.Domain.Constant
 {
-    /// <summary>Card payment types; each value is the CliSiTef function code that starts that sale.</summary>
+    /// <summary>Tipos de pagamento com cartão; cada valor é o código da função do CliSiTef que inicia essa venda.</summary>
     public enum TransactionTypeEnum
     {
         Debito = 2,
