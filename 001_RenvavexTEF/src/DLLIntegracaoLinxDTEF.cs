@@ -726,7 +726,7 @@ namespace Renvavex.TEF.Linx
 
         public int TransacaoEspecial(int iCodigoTransacao, ref string sDados)
         {
-            sDados = "";
+            sDados = sDados ?? "";
             
             if (!CarregaDLL())
             {
@@ -803,7 +803,7 @@ namespace Renvavex.TEF.Linx
             StringBuilder sNumeroEmpresa = new StringBuilder(string.Format("{0:d4}", iNumeroEmpresa));
             StringBuilder sNumeroLoja = new StringBuilder(string.Format("{0:d4}", iNumeroLoja));
             StringBuilder sNumeroPDV = new StringBuilder(string.Format("{0:d3}", iNumeroPDV));
-            StringBuilder sSolicitacao2 = new StringBuilder(string.Format("{0:-102}", sSolicitacao));
+            StringBuilder sSolicitacao2 = new StringBuilder(string.Format("{0,-102}", sSolicitacao));
             byte[] bResposta = new byte[102];
             byte[] bMensagemErro = new byte[64];
 
@@ -815,8 +815,8 @@ namespace Renvavex.TEF.Linx
             if (iRetorno == 0)
             {
                 sResposta = System.Text.Encoding.ASCII.GetString(bResposta);
-                sMensagemErro = System.Text.Encoding.ASCII.GetString(bMensagemErro);
             }
+            sMensagemErro = System.Text.Encoding.ASCII.GetString(bMensagemErro);
 
             if (!bManterDLLCarregada)
             {
@@ -832,9 +832,9 @@ namespace Renvavex.TEF.Linx
                 return 11;
             }
 
-            StringBuilder sNomeAutomacao2 = new StringBuilder(string.Format("{0:-20}", sNomeAutomacao));
-            StringBuilder sVersaoAutomacao2 = new StringBuilder(string.Format("{0:-20}", sVersaoAutomacao));
-            StringBuilder sReservado2 = new StringBuilder(string.Format("{0:-256}", sReservado));
+            StringBuilder sNomeAutomacao2 = new StringBuilder(string.Format("{0,-20}", sNomeAutomacao));
+            StringBuilder sVersaoAutomacao2 = new StringBuilder(string.Format("{0,-20}", sVersaoAutomacao));
+            StringBuilder sReservado2 = new StringBuilder(string.Format("{0,-256}", sReservado));
 
             dllIdentificacaoAutomacaoComercial = (_IdentificacaoAutomacaoComercial)GetDelegateFromDLL(
                 "IdentificacaoAutomacaoComercial", typeof(_IdentificacaoAutomacaoComercial));
@@ -982,7 +982,7 @@ namespace Renvavex.TEF.Linx
             StringBuilder sValorTransacao = new StringBuilder(FormataValorDPOS(12, dValorTransacao));
             StringBuilder sNumeroCupom = new StringBuilder(string.Format("{0:d6}", iNumeroCupom));
             StringBuilder sNumeroControle = new StringBuilder("0000000");
-            StringBuilder sReservado2 = new StringBuilder(string.Format("{0:-128}", sReservado));
+            StringBuilder sReservado2 = new StringBuilder(string.Format("{0,-128}", sReservado));
 
             dllTransacaoFuncoesAdministrativas = (_TransacaoFuncoesAdministrativas)GetDelegateFromDLL(
                 "TransacaoFuncoesAdministrativas", typeof(_TransacaoFuncoesAdministrativas));

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Renvavex.TEF.Linx;
 using Xunit;
@@ -54,13 +55,47 @@ namespace Renvavex.TEF.Tests
 		}
 
 		[Fact]
-		public void SpecialTransactionAnswersTheDllsDataForItsCode()
+		public void SpecialTransactionHandsTheCallersDataAndAnswersTheDllsDataForItsCode()
 		{
-			string dados = null;
+			var tef = new IntegracaoLinxDTEF();
+			string dados = "CPF=12345678909";
 
-			Assert.Equal(0, new IntegracaoLinxDTEF().TransacaoEspecial(27, ref dados));
+			Assert.Equal(0, tef.TransacaoEspecial(27, ref dados));
 
 			Assert.Equal("TRANSACAO ESPECIAL 27", dados.Trim());
+			Assert.Equal("TransacaoEspecial codigo=27 dados=CPF=12345678909", LogUltimaTransacao(tef));
+		}
+
+		[Fact]
+		public void TextFieldsReachTheDllAtTheirFixedWidths()
+		{
+			var tef = new IntegracaoLinxDTEF();
+
+			tef.IdentificacaoAutomacaoComercial("Totem", "1.0", "");
+			Assert.Equal("IdentificacaoAutomacaoComercial larguras=20,20,256", LogUltimaTransacao(tef));
+			tef.ConsultaTransacao(1, 2, 3, "NSU", out _, out _);
+			Assert.Equal("ConsultaTransacao larguras=102", LogUltimaTransacao(tef));
+			tef.TransacaoFuncoesAdministrativas(0m, 1, out _, "");
+			Assert.EndsWith(" larguras=128", LogUltimaTransacao(tef));
+			tef.TransacaoRecargaCelular(11, "9999", out _);
+			Assert.EndsWith(" larguras=9", LogUltimaTransacao(tef));
+			tef.TransacaoVendaPOS("123", "S1", "F", "", true, "", 1m, "", "", 0m, "", "", out _);
+			Assert.EndsWith(" larguras=14,11,5,14,1,6,12,10,5,12,4,250", LogUltimaTransacao(tef));
+			tef.TransacaoEstornoVendaPOS("123", "S1", "F", "", DateTime.Today, 1, "A1", 0m, out _);
+			Assert.EndsWith(" larguras=14,11,5,14,8,6,8,12", LogUltimaTransacao(tef));
+			tef.TransacaoRecargaCartao(12.34m, "42", out _);
+			Assert.Equal("TransacaoRecargaCartao valor=000000001234 cupom=000042 controle=042234", LogUltimaTransacao(tef));
+		}
+
+		[Fact]
+		public void VersionAndPlanListComeBackWhole()
+		{
+			var tef = new IntegracaoLinxDTEF();
+
+			tef.VersaoDPOS(out string versao);
+			Assert.Equal("DPOSDRV stand-in 1.0.0.0", versao);
+			Assert.Equal(0, tef.TransacaoConsultaPlanos(12.34m, out _, "", out string planos));
+			Assert.Equal("01:000000001234 02:000000000617 03:000000000411", planos);
 		}
 
 		[Fact]

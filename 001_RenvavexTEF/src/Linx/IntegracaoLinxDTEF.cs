@@ -27,7 +27,7 @@ namespace Renvavex.TEF.Linx
             if (!CarregaDLL())
                 return;
 
-            StringBuilder versao = new StringBuilder();
+            StringBuilder versao = new StringBuilder(256);
             dllVersaoDPOS = (_VersaoDPOS)GetDelegateFromDLL("VersaoDPOS", typeof(_VersaoDPOS));
             dllVersaoDPOS(versao);
             sVersao = versao.ToString();

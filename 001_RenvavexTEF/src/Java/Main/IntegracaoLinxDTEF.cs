@@ -176,7 +176,7 @@ namespace Renvavex.TEF.Linx
 
             if (iRetorno == 0)
             {
-                arrByte = Encoding.ASCII.GetBytes(FormataValorDPOS(TAM_MAX, dValor) + '\0');
+                arrByte = Encoding.ASCII.GetBytes(string.Format("{0:d" + TAM_MAX + "}", (long)(dValor * (decimal)Math.Pow(10, iQuantidadeDecimais))) + '\0');
                 Marshal.Copy(arrByte, 0, valor, arrByte.Length);
             }
 
@@ -200,7 +200,7 @@ namespace Renvavex.TEF.Linx
 
             if (iRetorno == 0)
             {
-                arrByte = Encoding.ASCII.GetBytes(sNumero);
+                arrByte = Encoding.ASCII.GetBytes(sNumero + '\0');
                 Marshal.Copy(arrByte, 0, numero, arrByte.Length);
             }
 
@@ -240,7 +240,7 @@ namespace Renvavex.TEF.Linx
 
             if (iRetorno == 0)
             {
-                arrByte = Encoding.ASCII.GetBytes(sString);
+                arrByte = Encoding.ASCII.GetBytes(sString + '\0');
                 Marshal.Copy(arrByte, 0, pString, arrByte.Length);
             }
 
@@ -380,22 +380,22 @@ namespace Renvavex.TEF.Linx
             int iNumeroParcelas = ToIntDef(sNumeroParcelas, 0);
             string sValorTransacao = Encoding.ASCII.GetString(arrValorTransacao);
             decimal dValorTransacao = ToDecimalDef(sValorTransacao, 0m);
-            dValorMinimoParcela /= 100;
+            dValorTransacao /= 100;
             string sValorParcela = Encoding.ASCII.GetString(arrValorParcela);
             decimal dValorParcela = ToDecimalDef(sValorParcela, 0m);
-            dValorMinimoParcela /= 100;
+            dValorParcela /= 100;
             string sValorEntrada = Encoding.ASCII.GetString(arrValorEntrada);
             decimal dValorEntrada = ToDecimalDef(sValorEntrada, 0m);
-            dValorMinimoParcela /= 100;
+            dValorEntrada /= 100;
             string sData = Encoding.ASCII.GetString(arrData);
             int iRetorno = oGerenciadorSemTelas.SelecionaPlanos(codigoRede, codigoTransacao, tipoFinanciamento, maximoParcelas, dValorMinimoParcela, maxDiasPreDatado, ref iNumeroParcelas, ref dValorTransacao, ref dValorParcela, ref dValorEntrada, ref sData);
             if (iRetorno == 0)
             {
-                arrValorMinimoParcela = Encoding.ASCII.GetBytes(dValorMinimoParcela + "\0");
+                arrValorMinimoParcela = Encoding.ASCII.GetBytes(FormataValorDPOS(12, dValorMinimoParcela) + '\0');
                 arrNumeroParcelas = Encoding.ASCII.GetBytes(string.Format("{0:d2}", iNumeroParcelas) + '\0');
-                arrValorTransacao = Encoding.ASCII.GetBytes(dValorTransacao + "\0");
-                arrValorParcela = Encoding.ASCII.GetBytes(dValorParcela + "\0");
-                arrValorEntrada = Encoding.ASCII.GetBytes(dValorEntrada + "\0");
+                arrValorTransacao = Encoding.ASCII.GetBytes(FormataValorDPOS(12, dValorTransacao) + '\0');
+                arrValorParcela = Encoding.ASCII.GetBytes(FormataValorDPOS(12, dValorParcela) + '\0');
+                arrValorEntrada = Encoding.ASCII.GetBytes(FormataValorDPOS(12, dValorEntrada) + '\0');
                 arrData = Encoding.ASCII.GetBytes(sData + '\0');
                 Marshal.Copy(arrValorMinimoParcela, 0, valorMinimoParcela, arrValorMinimoParcela.Length);
                 Marshal.Copy(arrNumeroParcelas, 0, numeroParcelas, arrNumeroParcelas.Length);

@@ -91,7 +91,7 @@ namespace Renvavex.TEF.Linx
             StringBuilder sNumeroCupom = new StringBuilder(String.Format("{0:d6}", iNumeroCupom));
             StringBuilder sNumeroControle = new StringBuilder("0000000");
             StringBuilder sPermiteAlteracao = new StringBuilder(FormataSimNaoDPOS(bPermiteAlteracao));
-            byte[] bReservado = System.Text.Encoding.ASCII.GetBytes(String.Format("{0:-158}", sReservado).ToCharArray());
+            byte[] bReservado = System.Text.Encoding.ASCII.GetBytes(String.Format("{0,-158}", sReservado).ToCharArray());
 
             int iRetorno = dllTransacaoCancelamentoPagamentoCompleta(sValorTransacao, sNumeroCupom, sNumeroControle, sPermiteAlteracao, bReservado);
 
@@ -502,7 +502,7 @@ namespace Renvavex.TEF.Linx
                 return 11; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
 
             StringBuilder sCodigoArea = new StringBuilder(String.Format("{0:d2}", iCodigoArea));
-            StringBuilder sNumeroTelefone1 = new StringBuilder(String.Format("{0:-9}", sNumeroTelefone));
+            StringBuilder sNumeroTelefone1 = new StringBuilder(String.Format("{0,-9}", sNumeroTelefone));
             StringBuilder sNumeroControle = new StringBuilder("0000000");
 
             dllTransacaoRecargaCelular = (_TransacaoRecargaCelular)GetDelegateFromDLL("TransacaoRecargaCelular", typeof(_TransacaoRecargaCelular));
@@ -551,17 +551,17 @@ namespace Renvavex.TEF.Linx
             if (!CarregaDLL())
                 return 11; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
 
-            StringBuilder sCNPJMerchant = new StringBuilder(String.Format("{0:-14}", sCNPJ));
-            StringBuilder sNumeroSerieTerminal = new StringBuilder(String.Format("{0:-11}", sNumeroSerie));
-            StringBuilder sCodigoFrentista1 = new StringBuilder(String.Format("{0:-5}", sCodigoFrentista));
-            StringBuilder sCPFCNPJ1 = new StringBuilder(String.Format("{0:-14}", sCPFCNPJ));
+            StringBuilder sCNPJMerchant = new StringBuilder(String.Format("{0,-14}", sCNPJ));
+            StringBuilder sNumeroSerieTerminal = new StringBuilder(String.Format("{0,-11}", sNumeroSerie));
+            StringBuilder sCodigoFrentista1 = new StringBuilder(String.Format("{0,-5}", sCodigoFrentista));
+            StringBuilder sCPFCNPJ1 = new StringBuilder(String.Format("{0,-14}", sCPFCNPJ));
             StringBuilder sTipoPagamento = new StringBuilder(FormataSimNaoDPOS(bPagamentoTEF));
-            StringBuilder sCartaoProprio1 = new StringBuilder(String.Format("{0:-6}", sCartaoProprio));
+            StringBuilder sCartaoProprio1 = new StringBuilder(String.Format("{0,-6}", sCartaoProprio));
             StringBuilder sValor1 = new StringBuilder(FormataValorDPOS(12, dValor));
-            StringBuilder sTelefoneCliente1 = new StringBuilder(String.Format("{0:-10}", sTelefoneCliente));
-            StringBuilder sCodigoOrigem1 = new StringBuilder(String.Format("{0:-5}", sCodigoOrigem));
+            StringBuilder sTelefoneCliente1 = new StringBuilder(String.Format("{0,-10}", sTelefoneCliente));
+            StringBuilder sCodigoOrigem1 = new StringBuilder(String.Format("{0,-5}", sCodigoOrigem));
             StringBuilder sSaldoPontos = new StringBuilder(FormataValorDPOS(12, dSaldoPontos));
-            StringBuilder sCodigoPesquisa1 = new StringBuilder(String.Format("{0:-4}", sCodigoPesquisa));
+            StringBuilder sCodigoPesquisa1 = new StringBuilder(String.Format("{0,-4}", sCodigoPesquisa));
             StringBuilder sReservado1 = new StringBuilder(String.Format("{0,-250}", sReservado));
             StringBuilder sNumeroControle = new StringBuilder("0000000");
 
@@ -587,13 +587,13 @@ namespace Renvavex.TEF.Linx
             if (!CarregaDLL())
                 return 11; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
 
-            StringBuilder sCNPJMerchant = new StringBuilder(String.Format("{0:-14}", sCNPJ));
-            StringBuilder sNumeroSerieTerminal = new StringBuilder(String.Format("{0:-11}", sNumeroSerie));
-            StringBuilder sCodigoFrentista1 = new StringBuilder(String.Format("{0:-5}", sCodigoFrentista));
-            StringBuilder sCPFCNPJ1 = new StringBuilder(String.Format("{0:-14}", sCPFCNPJ));
+            StringBuilder sCNPJMerchant = new StringBuilder(String.Format("{0,-14}", sCNPJ));
+            StringBuilder sNumeroSerieTerminal = new StringBuilder(String.Format("{0,-11}", sNumeroSerie));
+            StringBuilder sCodigoFrentista1 = new StringBuilder(String.Format("{0,-5}", sCodigoFrentista));
+            StringBuilder sCPFCNPJ1 = new StringBuilder(String.Format("{0,-14}", sCPFCNPJ));
             StringBuilder sDataEstorno = new StringBuilder(FormataDataDPOS(dtEstorno));
             StringBuilder sNumeroNSU = new StringBuilder(String.Format("{0:d6}", iNSUEstorno));
-            StringBuilder sAutorizacao = new StringBuilder(String.Format("{0:-8}", sAutorizacaoEstorno));
+            StringBuilder sAutorizacao = new StringBuilder(String.Format("{0,-8}", sAutorizacaoEstorno));
             StringBuilder sSaldoPontos = new StringBuilder(FormataValorDPOS(12, dSaldoPontos));
             StringBuilder sNumeroControle = new StringBuilder("0000000");
 
@@ -647,7 +647,7 @@ namespace Renvavex.TEF.Linx
             StringBuilder sValorTransacao = new StringBuilder();
             sValorTransacao.AppendFormat("{0:d12}", (int)(valorTransacao * 100));
             StringBuilder sNumeroCupom = new StringBuilder();
-            sNumeroCupom.AppendFormat("{0:d6}", numeroCupom);
+            sNumeroCupom.Append(numeroCupom.PadLeft(6, '0'));
             StringBuilder sNumeroControle = new StringBuilder("0000000");
 
             dllTransacaoRecargaCartao = (_TransacaoRecargaCartao)GetDelegateFromDLL("TransacaoRecargaCartao", typeof(_TransacaoRecargaCartao));
@@ -677,7 +677,7 @@ namespace Renvavex.TEF.Linx
             sValorTransacao.AppendFormat("{0:d12}", (int)(valorTransacao * 100));
             StringBuilder sNumeroControle = new StringBuilder("0000000");
             StringBuilder sReservado = new StringBuilder(reservado);
-            StringBuilder sPlanos = new StringBuilder(planos);
+            StringBuilder sPlanos = new StringBuilder(planos, 2048);
 
             dllTransacaoConsultaPlanos = (_TransacaoConsultaPlanos)GetDelegateFromDLL("TransacaoConsultaPlanos", typeof(_TransacaoConsultaPlanos));
 
