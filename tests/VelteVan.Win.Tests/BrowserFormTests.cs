@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net.NetworkInformation;
@@ -53,7 +54,7 @@ namespace VelteVan.Win.Tests
         }
 
         [Fact]
-        public void Start_WithoutTheTotemsConfiguration_TellsThePageAndRegistersNoService()
+        public void Start_WithoutTheTotemsConfiguration_TellsThePageAndRegistersNoServiceUntilALoadGetsIt()
         {
             var settingsPage = Page("settings.html", "function setConfigTotem(mac) { } function getConfigTotem() { }");
 
@@ -63,7 +64,24 @@ namespace VelteVan.Win.Tests
 
                 Assert.Equal(string.Join(",", Enumerable.Repeat("undefined", 7)), kiosk.Evaluate(Services + ".slice(1).map(name => typeof this[name]).join()"));
                 Assert.Equal(settingsPage, kiosk.Browser.Address);
+
+                var appUrl = new Uri(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "pages", "app.html")).AbsoluteUri;
+                Page("settings.html", "function setConfigTotem(mac) { } function getConfigTotem() { return JSON.stringify({ PrintType: 1, UserAgent: 'TT000001', UrlApp: '" + appUrl + "' }); }");
+                kiosk.Browser.Reload();
+                Kiosk.WaitFor(() => kiosk.ConsoleText.Contains("app: Serviços:"), "the app page");
             }
+        }
+
+        [Fact]
+        public void Start_AsABrowserSubprocess_EndsWithItsExitCode()
+        {
+            var program = Process.Start(new ProcessStartInfo("mono", "VelteVan.Win.netcore.exe --type=renderer") { WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory, UseShellExecute = false });
+            var ended = program.WaitForExit(20000);
+            if (!ended)
+                program.Kill();
+
+            Assert.True(ended, "the subprocess opened the kiosk");
+            Assert.Equal(0, program.ExitCode);
         }
 
         [Fact]

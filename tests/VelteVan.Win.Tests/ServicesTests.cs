@@ -238,6 +238,7 @@ namespace VelteVan.Win.Tests
             reader.Start();
             reader.Join();
             Assert.Equal(text, copied);
+            Assert.Contains("text", totem.Run("try { await browserService.setClipBoardTextValue(null); return 'copiado'; } catch (e) { return e; }"));
 
             Func<int> devTools = () => (int)totem.Kiosk.Form.Invoke(new Func<int>(() => System.Windows.Forms.Application.OpenForms.Cast<Form>().Count(form => form.Text == "DevTools")));
             var before = devTools();

@@ -108,7 +108,7 @@ namespace VelteVan.Win.netcore
                 {
                     ++countError;
                     browser.Reload();
-                    System.Threading.Thread.Sleep(1000);
+                    await Task.Delay(1000);
                 }
                 else
                 {
@@ -268,6 +268,7 @@ namespace VelteVan.Win.netcore
             if (totemConfig is null)
             {
                 await browser.ShowMessageErrorAsync(HandShakeMessageType, "Configurações do totem não encontradas.");
+                browser.JavascriptObjectRepository.UnRegisterAll();
                 return;
             }
 

@@ -36,10 +36,18 @@ namespace VelteVan.Win.netcore
 
             var exitCode = new BrowserSubprocessExecutable().Main(args);
 
-            if (exitCode > 0)
+            if (exitCode >= 0)
             {
                 return exitCode;
             }
+
+            mutex = new Mutex(true, "cf754fe9-e383-4268-bf10-85e008544a7e", out bool createdNew);
+            if (!createdNew)
+            {
+                return 0;
+            }
+
+            ClearCache(cacheFolder);
 
             Cef.Initialize(CreateDefaultSettings(cacheFolder, Path.GetDirectoryName(logFolder)), performDependencyCheck: false, browserProcessHandler: null);
 
@@ -53,14 +61,7 @@ namespace VelteVan.Win.netcore
             var form = services.GetRequiredService<BrowserForm>();
 
 
-            mutex = new Mutex(true, "cf754fe9-e383-4268-bf10-85e008544a7e", out bool createdNew);
-            if (!createdNew)
-            {
-                return 0;
-            }
-
             CreateShortcupInStartupFolder();
-            ClearCache(cacheFolder);
 
             Application.Run(form);
 

@@ -1,4 +1,6 @@
 using CefSharp.WinForms;
+using System;
+using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -19,16 +21,26 @@ namespace VelteVan.Win.netcore.Services
 
         public void SetClipBoardTextValue(string value)
         {
+            Exception error = null;
             var thread = new Thread(() =>
             {
-                Clipboard.SetText(value);
-                Clipboard.GetText();
+                try
+                {
+                    Clipboard.SetText(value);
+                    Clipboard.GetText();
+                }
+                catch (Exception e)
+                {
+                    error = e;
+                }
             });
 
             // Set the thread to STA COM Apartment before calling Clipboard.Get/SetText();
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
             thread.Join();
+            if (error != null)
+                ExceptionDispatchInfo.Capture(error).Throw();
         }
 
 
