@@ -1,6 +1,7 @@
 // Stand-in for the Evolis print service (ESPF), which drives an Evolis card printer: a device that can't be had here.
 // Usage: mono EspfServer.exe <port> <folder>. Listens on 127.0.0.1:<port>, reads one JSON-RPC 2.0 request per
-// connection (it ends where its JSON object ends), answers {"result": ...} or {"error": {code, message}}, writes a line
+// connection (it ends where its JSON object ends), answers {"result": ...} or {"error": {code, message}} in two packets
+// and closes the connection, writes a line
 // "<method> <session>" to standard output for each request, and saves each card face of PRINT.SetBitmap in <folder>.
 using Newtonsoft.Json.Linq;
 using System;
@@ -46,8 +47,11 @@ namespace EspfServer
 						answer["error"] = new JObject { ["code"] = e.Code, ["message"] = e.Message };
 					}
 
+					// The answer goes out in two packets, the second a moment later, as a longer answer may over a network.
 					var bytes = Encoding.UTF8.GetBytes(answer.ToString(Newtonsoft.Json.Formatting.None));
-					stream.Write(bytes, 0, bytes.Length);
+					stream.Write(bytes, 0, bytes.Length / 2);
+					System.Threading.Thread.Sleep(50);
+					stream.Write(bytes, bytes.Length / 2, bytes.Length - bytes.Length / 2);
 				}
 			}
 		}

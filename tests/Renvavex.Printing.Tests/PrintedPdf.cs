@@ -37,7 +37,7 @@ namespace Renvavex.Printing.Tests
 
 		static bool Complete(string file) => new FileInfo(file).Length > 0 && File.ReadAllText(file).TrimEnd().EndsWith("%%EOF");
 
-		static string Run(string command, string arguments)
+		public static string Run(string command, string arguments)
 		{
 			var process = Process.Start(new ProcessStartInfo(command, arguments) { RedirectStandardOutput = true, UseShellExecute = false });
 			var output = process.StandardOutput.ReadToEnd();

@@ -3,6 +3,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace Renvavex.Printing.Tests
@@ -87,12 +88,34 @@ namespace Renvavex.Printing.Tests
 		}
 
 		[Fact]
+		public void OrderResumePrintsOnItsNamedPrinter()
+		{
+			var order = new OrderResume { id = "5a4b3c2d-0000", businessName = "Lanchonete Lua", date = new DateTime(2026, 5, 6, 12, 30, 0) };
+			typeof(OrderResume).GetProperty("details").SetValue(order, new OrderDetailResume[0]);
+			var before = CompletedJobs("Cozinha");
+
+			var pdf = PrintedPdf.Print(() => PrinterFactory.Create(2, "Cozinha").Print(order));
+
+			Assert.Contains("Lanchonete Lua", pdf.Text);
+			for (var i = 0; i < 50 && CompletedJobs("Cozinha") == before; i++)
+				System.Threading.Thread.Sleep(100);
+			Assert.Equal(before + 1, CompletedJobs("Cozinha"));
+		}
+
+		// The jobs CUPS has completed on that printer ("Cozinha-12 root 1024 ..." a line).
+		static int CompletedJobs(string printer) => PrintedPdf.Run("lpstat", "-W completed -o " + printer).Split('\n').Count(l => l.StartsWith(printer + "-"));
+
+		[Fact]
 		public void ReceiptAndTestPagePrint()
 		{
 			var receipt = new Receipt { description = "Crédito à vista", id = "77", cardNumber = "************1234", value = "12,34", date = "01/02/2026" };
+			var receiptPrinter = PrinterFactory.CreateReceiptPrinter();
+			var ended = false;
+			receiptPrinter.EndPrint += (s, e) => ended = true;
 
-			var pdf = PrintedPdf.Print(() => PrinterFactory.CreateReceiptPrinter().Print(receipt));
+			var pdf = PrintedPdf.Print(() => receiptPrinter.Print(receipt));
 			AssertHolds(pdf.Text, "Crédito à vista", "Id: 77", "************1234", "Valor: 12,34", "Aprovada: 01/02/2026");
+			Assert.True(ended);
 
 			pdf = PrintedPdf.Print(() => PrinterFactory.CreateTestPagePrinter().Print(null));
 			AssertHolds(pdf.Text, "descrição", "1234567890123456", "Valor: 0,01");
@@ -101,9 +124,14 @@ namespace Renvavex.Printing.Tests
 		[Fact]
 		public void StringPrinterPrintsOneLinePerNewLine()
 		{
-			var pdf = PrintedPdf.Print(() => PrinterFactory.CreateStringPrinter().Print("primeira linha\nsegunda linha\nterceira linha"));
+			var printer = PrinterFactory.CreateStringPrinter();
+			var ended = false;
+			printer.EndPrint += (s, e) => ended = true;
+
+			var pdf = PrintedPdf.Print(() => printer.Print("primeira linha\nsegunda linha\nterceira linha"));
 
 			Assert.Matches("primeira linha\\s*\n\\s*segunda linha\\s*\n\\s*terceira linha", pdf.Text);
+			Assert.True(ended);
 		}
 
 		[Theory]

@@ -18,7 +18,7 @@ namespace Evolis
             {
                 LastRequest = Evolis.SerializationTools.jsonSerialize(obj, obj.GetType());
                 // post conversion
-                LastRequest = LastRequest.Replace("parameters", "params");
+                LastRequest = LastRequest.Replace("\"parameters\":", "\"params\":");
             }
             catch (Exception ce)
             {
@@ -40,7 +40,7 @@ namespace Evolis
         }
         public static string SendRequest(EspfCommunicationPocessType ctype, string ip, string port, string request)
         {
-            request = request.Replace("parameters", "params");
+            request = request.Replace("\"parameters\":", "\"params\":");
             switch (ctype)
             {
                 case EspfCommunicationPocessType.TCP: return SendRequestTcp(ip, port, request);
@@ -61,6 +61,8 @@ namespace Evolis
                 stream.Write(sendData, 0, sendData.Length);
                 stream.Flush();
                 Byte[] readData = new Byte[1024];
+                char[] readChars = new char[Encoding.UTF8.GetMaxCharCount(readData.Length)];
+                Decoder decoder = Encoding.UTF8.GetDecoder();
                 int bytes = 0;
                 bool complete = false;
                 while (stream.DataAvailable | complete == false)
@@ -68,8 +70,8 @@ namespace Evolis
 
                     bytes = stream.Read(readData, 0, readData.Length);
                     ResponseBytes += bytes;
-                    ResponseData += Encoding.UTF8.GetString(readData, 0, bytes);
-                    complete = true;
+                    ResponseData += new string(readChars, 0, decoder.GetChars(readData, 0, bytes, readChars, 0));
+                    complete = bytes == 0;
                     System.Threading.Thread.Sleep(10);
                 }
                 stream.Close();
@@ -77,6 +79,7 @@ namespace Evolis
             }
             catch (Exception)
             {
+                throw;
             }
             finally
             {
@@ -102,10 +105,12 @@ namespace Evolis
                     Int32 ResponseBytes = 0;
                     int bytes = 0;
                     byte[] readData = new Byte[1024];
+                    char[] readChars = new char[Encoding.UTF8.GetMaxCharCount(readData.Length)];
+                    Decoder decoder = Encoding.UTF8.GetDecoder();
                     do
                     {
                         bytes = client.Read(readData, 0, readData.Length);
-                        ResponseData += Encoding.UTF8.GetString(readData, 0, bytes);
+                        ResponseData += new string(readChars, 0, decoder.GetChars(readData, 0, bytes, readChars, 0));
 
                     } while (client.IsMessageComplete == false);                    
                 }
@@ -113,6 +118,7 @@ namespace Evolis
             }
             catch (Exception)
             {
+                throw;
             }
             finally
             {

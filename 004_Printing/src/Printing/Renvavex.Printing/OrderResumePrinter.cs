@@ -25,7 +25,7 @@ namespace Renvavex.Printing
 				return;
 			}
 
-			this.Print(order, null);
+			this.Print(order, this._printerName);
 		}
 
 		void PrintSecundaryPrinter(OrderResume order)
@@ -63,18 +63,18 @@ namespace Renvavex.Printing
 
 		private void Document_PrintPage(object sender, PrintPageEventArgs e, OrderResume order)
 		{
-			var format = new StringFormat(StringFormatFlags.NoClip);
+			using var format = new StringFormat(StringFormatFlags.NoClip);
 			format.LineAlignment = StringAlignment.Center;
 			format.Alignment = StringAlignment.Center;
 
-			var stringLeftFormat = new StringFormat(StringFormatFlags.NoClip);
+			using var stringLeftFormat = new StringFormat(StringFormatFlags.NoClip);
 			stringLeftFormat.LineAlignment = StringAlignment.Near;
 			stringLeftFormat.Alignment = StringAlignment.Near;
 
 			var brush = Brushes.Black;
 			int areaWidth = 205;
 			float top = 0;
-			var font = new Font(FontFamily.GenericSansSerif, 8, FontStyle.Regular);
+			using var font = new Font(FontFamily.GenericSansSerif, 8, FontStyle.Regular);
 
 			var textHeight = 16.6f;
 
@@ -82,8 +82,8 @@ namespace Renvavex.Printing
 
 			var rect = new RectangleF(0, top, areaWidth, headerHeight);
 
-			var boldFont = new Font(FontFamily.GenericSansSerif, 10, FontStyle.Bold);
-			var headerFont = new Font(FontFamily.GenericSansSerif, 16, FontStyle.Regular);
+			using var boldFont = new Font(FontFamily.GenericSansSerif, 10, FontStyle.Bold);
+			using var headerFont = new Font(FontFamily.GenericSansSerif, 16, FontStyle.Regular);
 
 			var cancelRectHeight = 20f;
 
@@ -115,11 +115,13 @@ namespace Renvavex.Printing
 			Image image;
 
 			using (var ms = new MemoryStream(bytes))
+			using (var source = Image.FromStream(ms))
 			{
-				image = new Bitmap(Image.FromStream(ms), new Size(128, 128));
+				image = new Bitmap(source, new Size(128, 128));
 			}
 
 			e.Graphics.DrawImage(image, new PointF(50, 50));
+			image.Dispose();
 
 			rect.Height = headerHeight;
 

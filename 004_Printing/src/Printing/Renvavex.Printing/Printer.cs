@@ -24,15 +24,15 @@ namespace Renvavex.Printing
 
 		private static void Document_PrintPage(PrintPageEventArgs e, string id, string local, string produto, string categoria, double valor, string codigoBarras, string terminal, DateTime dataVenda, int fichaAtual, int totalFichas, string orderFriendlyId, bool? printBarCode, string card, string ticketNote, string paymentType, Note[] notes, bool imprimirQRCodeFicha)
 		{
-			var format = new StringFormat(StringFormatFlags.NoClip) { LineAlignment = StringAlignment.Center, Alignment = StringAlignment.Center };
-			var stringLeftFormat = new StringFormat(StringFormatFlags.NoClip) { LineAlignment = StringAlignment.Near, Alignment = StringAlignment.Near };
+			using var format = new StringFormat(StringFormatFlags.NoClip) { LineAlignment = StringAlignment.Center, Alignment = StringAlignment.Center };
+			using var stringLeftFormat = new StringFormat(StringFormatFlags.NoClip) { LineAlignment = StringAlignment.Near, Alignment = StringAlignment.Near };
 
 			var brush = Brushes.Black;
 			int areaWidth = 205;
 			var textHeight = 16.6f;
-			var font = new Font(FontFamily.GenericSansSerif, 8, FontStyle.Regular);
-			var boldFont = new Font(FontFamily.GenericSansSerif, 10, FontStyle.Bold);
-			var productFont = new Font(FontFamily.GenericSansSerif, 16, FontStyle.Regular);
+			using var font = new Font(FontFamily.GenericSansSerif, 8, FontStyle.Regular);
+			using var boldFont = new Font(FontFamily.GenericSansSerif, 10, FontStyle.Bold);
+			using var productFont = new Font(FontFamily.GenericSansSerif, 16, FontStyle.Regular);
 
 			var rect = new RectangleF(0, 0, areaWidth, 25);
 			e.Graphics.DrawString(local ?? "", boldFont, brush, rect, format);
@@ -115,7 +115,8 @@ namespace Renvavex.Printing
 
 				using (var ms = new MemoryStream(new QRCoderAdapter().CreateQRCodeImage(id)))
 				{
-					var image = new Bitmap(Image.FromStream(ms), new Size(128, 128));
+					using var source = Image.FromStream(ms);
+					using var image = new Bitmap(source, new Size(128, 128));
 					e.Graphics.DrawImage(image, new PointF((areaWidth - 128) / 2f, rect.Y));
 				}
 			}

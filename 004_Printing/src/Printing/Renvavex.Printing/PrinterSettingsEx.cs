@@ -7,7 +7,7 @@ namespace Renvavex.Printing
     {
         public static IEnumerable<string> AsEnumerable(this System.Drawing.Printing.PrinterSettings.StringCollection collection)
         {
-            foreach (object item in System.Drawing.Printing.PrinterSettings.InstalledPrinters)
+            foreach (object item in collection)
             {
                 yield return item.ToString();
             }

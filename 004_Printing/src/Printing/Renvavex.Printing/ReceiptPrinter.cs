@@ -7,7 +7,7 @@ namespace Renvavex.Printing
 
 	public class ReceiptPrinter : IReceiptPrinter
 	{
-		private static bool _printOnCenter;
+		private bool _printOnCenter;
 
 		public ReceiptPrinter(bool printOnCenter = true)
 		{
@@ -33,6 +33,7 @@ namespace Renvavex.Printing
 				document.DefaultPageSettings.PaperSize = new PaperSize("Roll Paper 58 x 3276 mm", 228, 12897);
 				document.DefaultPageSettings.Landscape = false;
 				document.PrintPage += new PrintPageEventHandler((sender, e) => Comprovant_PrintPage(e, receipt.name, receipt.description, receipt.cardNumber, receipt.id, receipt.value, receipt.date));
+				document.EndPrint += this.EndPrint;
 				document.Print();
 			}
 		}
@@ -54,6 +55,7 @@ namespace Renvavex.Printing
 				document.DefaultPageSettings.PaperSize = new PaperSize("Roll Paper 58 x 3276 mm", 228, 12897);
 				document.DefaultPageSettings.Landscape = false;
 				document.PrintPage += new PrintPageEventHandler((sender, e) => Document_PrintString(e, content));
+				document.EndPrint += this.EndPrint;
 				document.Print();
 			}
 		}
@@ -65,11 +67,11 @@ namespace Renvavex.Printing
 
 		private static void Comprovant_PrintPage(PrintPageEventArgs e, string name, string description, string cardNumber, string id, string value, string date)
 		{
-			var format = new StringFormat(StringFormatFlags.NoClip);
+			using var format = new StringFormat(StringFormatFlags.NoClip);
 			format.LineAlignment = StringAlignment.Center;
 			format.Alignment = StringAlignment.Center;
 
-			var font = new Font(FontFamily.GenericSansSerif, 8, FontStyle.Regular);
+			using var font = new Font(FontFamily.GenericSansSerif, 8, FontStyle.Regular);
 
 			e.Graphics.DrawString("Renvavex - www.cardvendor.example", font, Brushes.Black, new RectangleF(0, 0, 205, 15), format);
 			e.Graphics.DrawString(description, font, Brushes.Black, new RectangleF(0, 0, 205, 40), format);
@@ -79,9 +81,9 @@ namespace Renvavex.Printing
 			e.Graphics.DrawString("Aprovada: " + date, font, Brushes.Black, new RectangleF(0, 0, 205, 190), format);
 		}
 
-		private static void Document_PrintString(PrintPageEventArgs e, string content)
+		private void Document_PrintString(PrintPageEventArgs e, string content)
 		{
-			var format = new StringFormat(StringFormatFlags.NoClip);
+			using var format = new StringFormat(StringFormatFlags.NoClip);
 
 			if (_printOnCenter)
 			{
@@ -89,7 +91,7 @@ namespace Renvavex.Printing
 				format.Alignment = StringAlignment.Center;
 			}
 
-			var font = new Font(FontFamily.GenericSansSerif, 7, FontStyle.Regular);
+			using var font = new Font(FontFamily.GenericSansSerif, 7, FontStyle.Regular);
 			float top = 0;
 
 			foreach (var line in content.Split('\n'))

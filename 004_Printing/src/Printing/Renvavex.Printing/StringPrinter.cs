@@ -17,6 +17,7 @@ namespace Renvavex.Printing
 		{
 
             ReceiptPrinter receiptPrinter = new ReceiptPrinter(_printOnCenter);
+            receiptPrinter.EndPrint += EndPrint;
 
             receiptPrinter.PrintString((string)content);
 		}

@@ -10,6 +10,7 @@ namespace Renvavex.Printing
 		public void Print()
 		{
             ReceiptPrinter receiptPrinter = new ReceiptPrinter();
+            receiptPrinter.EndPrint += EndPrint;
 
             receiptPrinter.Print(new Receipt 
             { 

@@ -85,7 +85,7 @@ namespace Renvavex.Printing
             }
             catch (Exception)
             {
-                return null;
+                throw;
             }
         }
         private string ClosePrint()

@@ -18,8 +18,8 @@ namespace Renvavex.Printing
             if (!string.IsNullOrWhiteSpace(printerName) && !Exists(printerName))
                 return;
 
-            var image = Base64ToImage(imageToPrint);
-            var document = Setup(printerName, documentName);
+            using var image = Base64ToImage(imageToPrint);
+            using var document = Setup(printerName, documentName);
 
             document.PrintPage += (sender, e) => Document_PrintPage(sender, e, image);
             document.EndPrint += EndPrint;

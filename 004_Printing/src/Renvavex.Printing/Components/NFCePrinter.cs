@@ -17,7 +17,7 @@ namespace Renvavex.Printing
             if (nfce == null) return;
 
             var printerSettings = new PrinterSettings();
-            var document = new PrintDocument();
+            using var document = new PrintDocument();
 
             if (printerSettings.IsValid)
             {
@@ -28,6 +28,7 @@ namespace Renvavex.Printing
                 document.PrintPage += (sender, e) => NFCe_PrintPage(e, nfce.clientName, nfce.header, nfce.client,
                                                         nfce.totalValue, nfce.numbering, nfce.emissionDate, nfce.text,
                                                         nfce.danfe, nfce.key, nfce.protocol, nfce.mustPrintCompleteDANFE, nfce.itens);
+                document.EndPrint += EndPrint;
                 document.Print();
             }
         }
@@ -42,13 +43,13 @@ namespace Renvavex.Printing
             string numeracao, string dataEmissao, string texto, string danfe, string chave, string protocolo,
             bool deveImprimirDanfeCompleto, NFCeItem[] itens)
         {
-            var format = new StringFormat(StringFormatFlags.NoClip)
+            using var format = new StringFormat(StringFormatFlags.NoClip)
             {
                 LineAlignment = StringAlignment.Near,
                 Alignment = StringAlignment.Near
             };
 
-            var formatCenter = new StringFormat(StringFormatFlags.NoClip)
+            using var formatCenter = new StringFormat(StringFormatFlags.NoClip)
             {
                 LineAlignment = StringAlignment.Center,
                 Alignment = StringAlignment.Center
@@ -62,8 +63,8 @@ namespace Renvavex.Printing
             var rectangle = new RectangleF(0, padding, 205, 16);
             var verticalMove = 16.6f;
 
-            var fontt = new Font(FontFamily.GenericSansSerif, 6, FontStyle.Regular);
-            var font = new Font(FontFamily.GenericSansSerif, 8, FontStyle.Regular);
+            using var fontt = new Font(FontFamily.GenericSansSerif, 6, FontStyle.Regular);
+            using var font = new Font(FontFamily.GenericSansSerif, 8, FontStyle.Regular);
             e.Graphics.DrawString(nome, font, Brushes.Black, rectangle, formatCenter);
 
             rectangle = rectangle.MoveY(verticalMove);
@@ -113,7 +114,8 @@ namespace Renvavex.Printing
 
             using (var ms = new MemoryStream(arrayDanfe))
             {
-                var DANFE = new Bitmap(Image.FromStream(ms), new Size(128, 128));
+                using var source = Image.FromStream(ms);
+                using var DANFE = new Bitmap(source, new Size(128, 128));
 
                 rectangle = rectangle.MoveY(verticalMove);
                 rectangle = rectangle.MoveY(verticalMove);

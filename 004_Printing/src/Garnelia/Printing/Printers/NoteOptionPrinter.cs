@@ -20,7 +20,7 @@ namespace Renvavex.Printing
             if (!this.Exists(option?.printerName))
                 return;
 
-            var document = Setup(option.printerName, $"{option.orderNumber} - {Guid.NewGuid()}");
+            using var document = Setup(option.printerName, $"{option.orderNumber} - {Guid.NewGuid()}");
             document.PrintPage += (sender, e) => Document_PrintPage(sender, e, option);
             document.EndPrint += EndPrint;
             document.Print();
@@ -28,13 +28,13 @@ namespace Renvavex.Printing
 
         private void Document_PrintPage(object sender, PrintPageEventArgs e, NoteOption option)
         {
-            var format = new StringFormat(StringFormatFlags.NoClip)
+            using var format = new StringFormat(StringFormatFlags.NoClip)
             {
                 LineAlignment = StringAlignment.Center,
                 Alignment = StringAlignment.Center
             };
 
-            var formatAsRows = new StringFormat(StringFormatFlags.NoClip)
+            using var formatAsRows = new StringFormat(StringFormatFlags.NoClip)
             {
                 LineAlignment = StringAlignment.Near,
                 Alignment = StringAlignment.Near
@@ -44,7 +44,7 @@ namespace Renvavex.Printing
             var width = 205;
             var startPotisionX = 0f;
 
-            var font = new Font(FontFamily.GenericSansSerif, 8, FontStyle.Regular);
+            using var font = new Font(FontFamily.GenericSansSerif, 8, FontStyle.Regular);
             var space = 16.6f;
             var elementHeight = 14f;
             var rect = new RectangleF(startPotisionX, startPotisionX, width, elementHeight);

@@ -34,7 +34,7 @@ namespace Renvavex.Printing
 
         private void Document_PrintPage(object sender, PrintPageEventArgs e, Supply value)
         {
-            var format = new StringFormat(StringFormatFlags.NoClip)
+            using var format = new StringFormat(StringFormatFlags.NoClip)
             {
                 LineAlignment = StringAlignment.Center,
                 Alignment = StringAlignment.Center
@@ -44,12 +44,12 @@ namespace Renvavex.Printing
             var width = 205;
             var startPotisionX = 0f;
 
-            var font = new Font(FontFamily.GenericSansSerif, 8, FontStyle.Regular);
+            using var font = new Font(FontFamily.GenericSansSerif, 8, FontStyle.Regular);
             var space = 16.6f;
             var elementHeight = 14f;
             var rect = new RectangleF(startPotisionX, startPotisionX, width, elementHeight);
-            var titleFont = new Font(FontFamily.GenericSansSerif, 10, FontStyle.Bold);
-            var valueFont = new Font(FontFamily.GenericSansSerif, 16, FontStyle.Regular);
+            using var titleFont = new Font(FontFamily.GenericSansSerif, 10, FontStyle.Bold);
+            using var valueFont = new Font(FontFamily.GenericSansSerif, 16, FontStyle.Regular);
             var valueHeight = 20f;
             var rectValue = new RectangleF(startPotisionX, startPotisionX, width, valueHeight);
 
