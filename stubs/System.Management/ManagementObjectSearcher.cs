@@ -61,18 +61,22 @@ namespace System.Management
 		}
 	}
 
-	public class ManagementObjectCollection : IEnumerable
+	public class ManagementObjectCollection : IEnumerable, IDisposable
 	{
 		private readonly List<ManagementObject> objects;
 
 		internal ManagementObjectCollection(IEnumerable<ManagementObject> objects) { this.objects = objects.ToList(); }
 
 		public IEnumerator GetEnumerator() => objects.GetEnumerator();
+
+		public void Dispose() { }
 	}
 
-	public class ManagementObject
+	public class ManagementObject : IDisposable
 	{
 		public Dictionary<string, PropertyData> Properties { get; } = new Dictionary<string, PropertyData>();
+
+		public void Dispose() { }
 	}
 
 	public class PropertyData

@@ -103,9 +103,9 @@ namespace VelteVan.Win.Tests
         }
 
         [Fact]
-        public void CancelPayment_CancelsAValueOf1_11Only()
+        public void CancelPayment_CancelsTheSaleOfAnyValue()
         {
-            Assert.Equal("[true,false]", totem.Run("return [await paymentService.cancelPayment(1.11, 3, '4711', '2024-05-10 14:30:00'), " +
+            Assert.Equal("[true,true]", totem.Run("return [await paymentService.cancelPayment(1.11, 3, '4711', '2024-05-10 14:30:00'), " +
                 "await paymentService.cancelPayment(12.34, 3, '4712', '2024-05-10 14:30:00')];"));
         }
 
@@ -286,10 +286,10 @@ namespace VelteVan.Win.Tests
         }
     }
 
-    // A totem printing order summaries, its user agent starting with a digit.
+    // A totem that doesn't print, its user agent starting with a digit.
     public class AnotherTotemFixture : TotemFixture
     {
-        public AnotherTotemFixture() : base(AfterSiTefConfigured("{ PrintType: 2, UserAgent: '1234' }"), false)
+        public AnotherTotemFixture() : base(AfterSiTefConfigured("{ PrintType: 3, UserAgent: '1234' }"), false)
         {
         }
 
@@ -313,10 +313,12 @@ namespace VelteVan.Win.Tests
         }
 
         [Fact]
-        public void Print_WhenTheTotemDoesNotPrintTickets_PrintsNothingAndAnswersTrue()
+        public void PrintAndPrintResume_WhenTheTotemDoesNotPrint_PrintNothingAndAnswerTrue()
         {
             var pdf = PrintedPdf.Print(() => Assert.Equal("true", totem.Run("return await printService.print({ id: '0a1b2c3d', documentName: 'ficha-2', produto: 'Pastel', valor: 7.5 });")), 0);
+            Assert.Equal(0, pdf.Files);
 
+            pdf = PrintedPdf.Print(() => Assert.Equal("true", totem.Run("return await printService.printResume({ id: '9f8e7d6c', businessName: 'Lanchonete Sol', details: [] });")), 0);
             Assert.Equal(0, pdf.Files);
         }
 

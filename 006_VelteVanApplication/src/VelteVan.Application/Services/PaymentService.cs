@@ -57,9 +57,6 @@ namespace VelteVan.Application.Services
 
         public bool CancelPayment(double value, TransactionTypeEnum typePayment, string couponNumber, string paymentDate)
         {
-            if (value != 1.11)
-                return false;
-
             _integracaoSoftwareExpress = new IntegracaoSoftwareExpress();
             _integracaoSoftwareExpress.ValorACancelar = value;
             _integracaoSoftwareExpress.DataTransacao = DateTime.Parse(paymentDate);

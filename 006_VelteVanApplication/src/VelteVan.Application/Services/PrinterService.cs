@@ -29,7 +29,7 @@ namespace VelteVan.Application.Services
 
                 return await Task.Run(() =>
                 {
-                    ticket.imprimirQRCodeFicha = true;
+                    ticket.imprimirQRCodeFicha = this.appConfigurationData.PrintQRCodeTicket;
                     ticket.ticketNote = this.appConfigurationData.TicketNote;
                     ticket.local = this.appConfigurationData.TickectName;
 
@@ -109,7 +109,7 @@ namespace VelteVan.Application.Services
             {
                 return await Task.Run(() =>
                 {
-                    int type = (int)ViewModels.Configuration.PrintType.OrderResume != 3 ?
+                    int type = (int)this.appConfigurationData.PrintType != 3 ?
                         (int)ViewModels.Configuration.PrintType.OrderResume : (int)ViewModels.Configuration.PrintType.Ticket;
 
                     var printer = PrinterFactory.Create(type);
@@ -138,10 +138,11 @@ namespace VelteVan.Application.Services
             {
                 using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT * FROM Win32_PrintJob"))
                 {
-                    var objs = searcher.Get();
+                    using var objs = searcher.Get();
 
                     bool found = false;
                     foreach (ManagementObject printer in objs)
+                    using (printer)
                     {
                         var doc = printer.Properties["Document"].Value.ToString();
                         if (string.Compare(doc, name, true) == 0)
