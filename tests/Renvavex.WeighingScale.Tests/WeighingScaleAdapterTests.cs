@@ -19,7 +19,8 @@ namespace Renvavex.WeighingScale.Tests
 
 		public WeighingScaleAdapterTests()
 		{
-			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
+			// The kiosk's culture, where "." separates thousands: the scale's frames still read with a decimal point.
+			CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("pt-BR");
 			string port = Path.Combine(folder, "A"), end = Path.Combine(folder, "B");
 			socat = Process.Start(new ProcessStartInfo("socat", $"-d -d pty,raw,echo=0,link={port} pty,raw,echo=0,link={end}") { RedirectStandardError = true });
 			while (socat.StandardError.ReadLine()?.Contains("starting data transfer loop") == false) { }
@@ -35,12 +36,22 @@ namespace Renvavex.WeighingScale.Tests
 			Directory.Delete(folder, true);
 		}
 
-		double Send(string frame)
+		void Write(string data)
 		{
-			scale.Write(Encoding.ASCII.GetBytes(frame));
+			scale.Write(Encoding.ASCII.GetBytes(data));
 			scale.Flush();
+		}
+
+		double Take()
+		{
 			Assert.True(weights.TryTake(out var weight, 5000), "no weight read");
 			return weight;
+		}
+
+		double Send(string frame)
+		{
+			Write(frame);
+			return Take();
 		}
 
 		[Fact]
@@ -51,9 +62,22 @@ namespace Renvavex.WeighingScale.Tests
 		}
 
 		[Fact]
-		public void FrameItCannotParseReadsZero()
+		public void FrameSplitAcrossReadsAndFramesInOneReadEachReadWhole()
 		{
-			Assert.Equal(0, Send("P0x1.2\r"));
+			Write("P00");
+			Thread.Sleep(300);
+			Assert.Equal(1.25, Send("1.250\r"));
+
+			Write("P012.500\rP000.750\r");
+			Assert.Equal(12.5, Take());
+			Assert.Equal(0.75, Take());
+		}
+
+		[Fact]
+		public void FrameItCannotParseReadsTheLastWeightAgain()
+		{
+			Assert.Equal(1.25, Send("P001.250\r"));
+			Assert.Equal(1.25, Send("P0x1.2\r"));
 		}
 	}
 }

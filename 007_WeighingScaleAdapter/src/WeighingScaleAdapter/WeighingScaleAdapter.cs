@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO.Ports;
 
 namespace Renvavex.WeighingScale
@@ -8,6 +9,7 @@ namespace Renvavex.WeighingScale
         private string _portName;
         private SerialPort _mySerialPort;
         private double lastValue = 0;
+        private string pendingData = "";
 
         public event EventHandler<WeightData> OnWeigthReaded;
 
@@ -41,17 +43,22 @@ namespace Renvavex.WeighingScale
 
         private void DataReceivedHandler(object sender, SerialDataReceivedEventArgs e)
         {
-            String indata = ((SerialPort)sender).ReadExisting();
+            // A frame ends with '\r'; what comes after the last one waits for the rest of its frame.
+            String indata = pendingData + ((SerialPort)sender).ReadExisting();
             string[] trimmedData = indata.Split('\r');
             double value = 0;
+            pendingData = trimmedData[trimmedData.Length - 1];
 
-            if(trimmedData[0].Length > 0 && Double.TryParse(trimmedData[0].Substring(1),out value))
+            for (int i = 0; i < trimmedData.Length - 1; i++)
             {
-                OnWeigthReaded?.Invoke(this, new WeightData(value));
-                lastValue = value;
-            }else
-            {
-                OnWeigthReaded?.Invoke(this, new WeightData(0));
+                if(trimmedData[i].Length > 0 && Double.TryParse(trimmedData[i].Substring(1), NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+                {
+                    OnWeigthReaded?.Invoke(this, new WeightData(value));
+                    lastValue = value;
+                }else
+                {
+                    OnWeigthReaded?.Invoke(this, new WeightData(lastValue));
+                }
             }
             
         }
