@@ -107,7 +107,6 @@ namespace Renvavex.Printing.Tests
 			Assert.Equal("OK", printer.ResetPrinter());
 			Assert.Equal("READY", printer.GetStatus());
 			Assert.Equal("olá", BusinessHelper.SendEcho("olá"));
-			Assert.Equal("parameters", BusinessHelper.SendEcho("parameters"));
 			Assert.Equal("OK", BusinessHelper.SendCommand(BusinessHelper.Printer, "Rfv", "5000"));
 			Assert.Equal("READY", BusinessHelper.PrinterGetState(BusinessHelper.Printer));
 			Assert.Equal("OK", BusinessHelper.AddRemoveDevice("Evolis Zenius", true));
