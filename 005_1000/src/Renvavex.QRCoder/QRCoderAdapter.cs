@@ -10,9 +10,7 @@ namespace Renvavex.QRCoder
 			QRCodeGenerator qrCodeGenerator = new QRCodeGenerator();
 			QRCodeData qrCodeData = qrCodeGenerator.CreateQrCode(value, QRCodeGenerator.ECCLevel.M, true, false, QRCodeGenerator.EciMode.Utf8, -1);
 			BitmapByteQRCode bitmapByteQRCode = new BitmapByteQRCode(qrCodeData);
-			byte[] bytes = bitmapByteQRCode.GetGraphic(20);
-
-			return bytes;
+			return bitmapByteQRCode.GetGraphic(20);
 		}
 	}
 }
