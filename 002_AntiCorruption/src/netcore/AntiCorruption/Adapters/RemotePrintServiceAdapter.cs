@@ -26,10 +26,10 @@ namespace VelteVan.Win.netcore.AntiCorruption.Adapters
         {
             List<bool> results = new List<bool>();
 
-            var subText = printObject.details.GroupBy(detail => detail.printerName ?? "")
-                                        .ToDictionary(gdc => gdc.Key, gdc => gdc.ToList());
+            var detailsByPrinter = printObject.details.GroupBy(detail => detail.printerName ?? "")
+                                        .ToDictionary(group => group.Key, group => group.ToList());
 
-            foreach (KeyValuePair<string, List<OrderDetailResume>> kvp in subText)
+            foreach (KeyValuePair<string, List<OrderDetailResume>> kvp in detailsByPrinter)
             {
                 if (!string.IsNullOrWhiteSpace(kvp.Key))
                 {
