@@ -146,7 +146,7 @@ namespace VelteVan.Win.netcore
 
             var externalComunicationAdapter = new CefSharpComunicationAdapter(browser);
 
-            var registerOtherServiceTask = RegisterJavascriptObjectRepositoryAsync<LoggerService>("loggerService", 
+            var registerLoggerService = RegisterJavascriptObjectRepositoryAsync<LoggerService>("loggerService", 
                 "Registrando Serviço de Log...", "Serviço de Log registrado.", logger);
                 
             var registerPaymentService = RegisterPayemntService(appConfigurationData, externalComunicationAdapter);
@@ -168,21 +168,19 @@ namespace VelteVan.Win.netcore
                 "Registrando Serviço de Balança", "Serviço de Balança registrado.",
                 externalComunicationAdapter, appConfigurationData, logger);
 
-            var createPedidoResult = await Task.WhenAll(boundsObjectsTask());
-            return createPedidoResult.All(res => res);
+            var registerResults = await Task.WhenAll(boundsObjectsTask());
+            return registerResults.All(res => res);
 
             Task<bool>[] boundsObjectsTask()
             {
-                var boundObjects = new Task<bool>[] {
-                    registerOtherServiceTask,
+                return new Task<bool>[] {
+                    registerLoggerService,
                     registerPaymentService,
                     registerPedidosService,
                     registerPrintService,
                     registerRFIDService,
                     registerWeighingScaleService
                 };
-
-                return boundObjects;
             }
         }
 
@@ -233,7 +231,7 @@ namespace VelteVan.Win.netcore
             await browser.ShowMessageInfoAsync(HandShakeMessageType, "Obtendo dados de configuração do Totem.");
 
             var macAddress = GetMacAddress();
-            var config = await browser.ExecuteCallbackJavaScriptAsync<AppConfigurationData>($"setConfigTotem('{macAddress}')", $"getConfigTotem()");
+            var config = await browser.ExecuteCallbackJavaScriptAsync<AppConfigurationData>($"setConfigTotem('{macAddress}')", "getConfigTotem()");
             if (config != null && config.PrintType > 0)
             {
                 await browser.ShowMessageSuccessAsync(HandShakeMessageType, "Dados de configuração obtidos.");

@@ -24,10 +24,10 @@ namespace VelteVan.Win.netcore
         public static int Main(string[] args)
         {
             var cacheFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "CefSharp\\Cache");
-            var logFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "CefSharp\\Log\\log.txt");
+            var logFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "CefSharp\\Log\\log.txt");
 
             var serilogLogger = new LoggerConfiguration()
-            .WriteTo.File(logFolder, Serilog.Events.LogEventLevel.Verbose, "{Timestamp:yyyy-MM-dd HH:mm:ss.fff zzz} [{Level:u3}] {Message:lj}{NewLine}{Exception}", fileSizeLimitBytes: 1073741824) // Max 1 GB per file.
+            .WriteTo.File(logFile, Serilog.Events.LogEventLevel.Verbose, "{Timestamp:yyyy-MM-dd HH:mm:ss.fff zzz} [{Level:u3}] {Message:lj}{NewLine}{Exception}", fileSizeLimitBytes: 1073741824) // Max 1 GB per file.
             .CreateLogger();
 
             ConfigApplication(serilogLogger);
@@ -49,7 +49,7 @@ namespace VelteVan.Win.netcore
 
             ClearCache(cacheFolder);
 
-            Cef.Initialize(CreateDefaultSettings(cacheFolder, Path.GetDirectoryName(logFolder)), performDependencyCheck: false, browserProcessHandler: null);
+            Cef.Initialize(CreateDefaultSettings(cacheFolder, Path.GetDirectoryName(logFile)), performDependencyCheck: false, browserProcessHandler: null);
 
             CefSharpSettings.ConcurrentTaskExecution = true;
             CefSharpSettings.LegacyJavascriptBindingEnabled = true;

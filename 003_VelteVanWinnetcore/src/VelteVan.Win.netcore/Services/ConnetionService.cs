@@ -12,8 +12,7 @@ namespace VelteVan.Win.netcore.Services
         /// </summary>
         public static bool IsConnectedToInternet()
         {
-            bool returnValue = InternetGetConnectedState(out int Desc, 0);
-            return returnValue;
+            return InternetGetConnectedState(out int Desc, 0);
         }
     }
 }
