@@ -24,7 +24,7 @@ namespace VelteVan.Application.Services
         {
             try
             {
-                if ((int)this.appConfigurationData.PrintType != (int)ViewModels.Configuration.PrintType.Ticket)
+                if (this.appConfigurationData.PrintType != ViewModels.Configuration.PrintType.Ticket)
                     return true;
 
                 return await Task.Run(() =>
@@ -109,7 +109,7 @@ namespace VelteVan.Application.Services
             {
                 return await Task.Run(() =>
                 {
-                    int type = (int)this.appConfigurationData.PrintType != 3 ?
+                    int type = this.appConfigurationData.PrintType != ViewModels.Configuration.PrintType.DontPrint ?
                         (int)ViewModels.Configuration.PrintType.OrderResume : (int)ViewModels.Configuration.PrintType.Ticket;
 
                     var printer = PrinterFactory.Create(type);
@@ -141,14 +141,14 @@ namespace VelteVan.Application.Services
                     using var objs = searcher.Get();
 
                     bool found = false;
-                    foreach (ManagementObject printer in objs)
-                    using (printer)
+                    foreach (ManagementObject printJob in objs)
+                    using (printJob)
                     {
-                        var doc = printer.Properties["Document"].Value.ToString();
+                        var doc = printJob.Properties["Document"].Value.ToString();
                         if (string.Compare(doc, name, true) == 0)
                         {
                             found = true;
-                            status = printer.Properties["Status"].Value.ToString();
+                            status = printJob.Properties["Status"].Value.ToString();
                             break;
                         }
                     }
