@@ -9,7 +9,7 @@ namespace Renvavex.TEF.Linx
         public int DefineParametroTransacao(int iCodigoParametro, string sValorParametro, int iTamanhoParametro)
         {
             if (!CarregaDLL())
-                return 11;
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL;
 
             StringBuilder valorParametro = new StringBuilder(sValorParametro);
             dllDefineParametroTransacao = (_DefineParametroTransacao)GetDelegateFromDLL("DefineParametroTransacao", typeof(_DefineParametroTransacao));
@@ -152,7 +152,7 @@ namespace Renvavex.TEF.Linx
         {
             iNumeroControle = 0;
             if (!CarregaDLL())
-                return 11;
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL;
 
             StringBuilder numeroCupom = new StringBuilder(iNumeroCupom.ToString("d6"));
             StringBuilder numeroControle = new StringBuilder("0000000");
@@ -162,7 +162,7 @@ namespace Renvavex.TEF.Linx
             if (!bManterDLLCarregada)
                 DescarregaDLL();
 
-            if (retorno == 0)
+            if (retorno == (int)eErros.SEM__ERROS)
                 iNumeroControle = Conversor.ToIntDef(numeroControle.ToString(), 0);
 
             return retorno;
@@ -172,7 +172,7 @@ namespace Renvavex.TEF.Linx
         {
             iNumeroControle = 0;
             if (!CarregaDLL())
-                return 11;
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL;
 
             StringBuilder numeroCupom = new StringBuilder(iNumeroCupom.ToString("d6"));
             StringBuilder numeroControle = new StringBuilder("0000000");
@@ -182,7 +182,7 @@ namespace Renvavex.TEF.Linx
             if (!bManterDLLCarregada)
                 DescarregaDLL();
 
-            if (retorno == 0)
+            if (retorno == (int)eErros.SEM__ERROS)
                 iNumeroControle = Conversor.ToIntDef(numeroControle.ToString(), 0);
 
             return retorno;
@@ -192,7 +192,7 @@ namespace Renvavex.TEF.Linx
         {
             iNumeroControle = 0;
             if (!CarregaDLL())
-                return 11;
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL;
 
             StringBuilder numeroControle = new StringBuilder("0000000");
             dllTransacaoConsultaAVS = (_TransacaoConsultaAVS)GetDelegateFromDLL("TransacaoConsultaAVS", typeof(_TransacaoConsultaAVS));
@@ -201,7 +201,7 @@ namespace Renvavex.TEF.Linx
             if (!bManterDLLCarregada)
                 DescarregaDLL();
 
-            if (retorno == 0)
+            if (retorno == (int)eErros.SEM__ERROS)
                 iNumeroControle = Conversor.ToIntDef(numeroControle.ToString(), 0);
 
             return retorno;
@@ -211,7 +211,7 @@ namespace Renvavex.TEF.Linx
         {
             iNumeroControle = 0;
             if (!CarregaDLL())
-                return 11;
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL;
 
             StringBuilder valorTransacao = new StringBuilder(FormataValorDPOS(12, dValorTransacao));
             StringBuilder numeroCupom = new StringBuilder(iNumeroCupom.ToString("d6"));
@@ -222,7 +222,7 @@ namespace Renvavex.TEF.Linx
             if (!bManterDLLCarregada)
                 DescarregaDLL();
 
-            if (retorno == 0)
+            if (retorno == (int)eErros.SEM__ERROS)
                 iNumeroControle = Conversor.ToIntDef(numeroControle.ToString(), 0);
 
             return retorno;

@@ -13,7 +13,7 @@ namespace Renvavex.TEF.Linx
             iNumeroControle = 0;
 
             if (!CarregaDLL())
-                return 11; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
 
             dllTransacaoCancelamentoPagamento = (_TransacaoCancelamentoPagamento)GetDelegateFromDLL("TransacaoCancelamentoPagamento", typeof(_TransacaoCancelamentoPagamento));
 
@@ -37,7 +37,7 @@ namespace Renvavex.TEF.Linx
             iNumeroControle = 0;
 
             if (!CarregaDLL())
-                return 11; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
 
             dllEstornoPreAutorizacaoRedecard = (_EstornoPreAutorizacaoRedecard)GetDelegateFromDLL("EstornoPreAutorizacaoRedecard", typeof(_EstornoPreAutorizacaoRedecard));
 
@@ -60,7 +60,7 @@ namespace Renvavex.TEF.Linx
             iNumeroControle = 0;
 
             if (!CarregaDLL())
-                return 11; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
 
             dllTransacaoConfirmacaoPreAutorizacao = (_TransacaoConfirmacaoPreAutorizacao)GetDelegateFromDLL("TransacaoConfirmacaoPreAutorizacao", typeof(_TransacaoConfirmacaoPreAutorizacao));
 
@@ -83,7 +83,7 @@ namespace Renvavex.TEF.Linx
             iNumeroControle = 0;
 
             if (!CarregaDLL())
-                return 11; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
 
             dllTransacaoCancelamentoPagamentoCompleta = (_TransacaoCancelamentoPagamentoCompleta)GetDelegateFromDLL("TransacaoCancelamentoPagamentoCompleta", typeof(_TransacaoCancelamentoPagamentoCompleta));
 
@@ -110,7 +110,7 @@ namespace Renvavex.TEF.Linx
             iNumeroControle = 0;
 
             if (!CarregaDLL())
-                return 11; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
 
             dllTransacaoConsultaParcelas = (_TransacaoConsultaParcelas)GetDelegateFromDLL("TransacaoConsultaParcelas", typeof(_TransacaoConsultaParcelas));
 
@@ -133,7 +133,7 @@ namespace Renvavex.TEF.Linx
             iNumeroControle = 0;
 
             if (!CarregaDLL())
-                return 11; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
 
             dllTransacaoConsultaParcelasCredito = (_TransacaoConsultaParcelasCredito)GetDelegateFromDLL("TransacaoConsultaParcelasCredito", typeof(_TransacaoConsultaParcelasCredito));
 
@@ -156,7 +156,7 @@ namespace Renvavex.TEF.Linx
             iNumeroControle = 0;
 
             if (!CarregaDLL())
-                return 11; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
 
             dllTransacaoConsultaParcelasCelular = (_TransacaoConsultaParcelasCelular)GetDelegateFromDLL("TransacaoConsultaParcelasCelular", typeof(_TransacaoConsultaParcelasCelular));
 
@@ -179,7 +179,7 @@ namespace Renvavex.TEF.Linx
             iNumeroControle = 0;
 
             if (!CarregaDLL())
-                return 11; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
 
             dllTransacaoPreAutorizacao = (_TransacaoPreAutorizacao)GetDelegateFromDLL("TransacaoPreAutorizacao", typeof(_TransacaoPreAutorizacao));
 
@@ -202,7 +202,7 @@ namespace Renvavex.TEF.Linx
             iNumeroControle = 0;
 
             if (!CarregaDLL())
-                return 11; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
 
             dllTransacaoPreAutorizacaoCartaoCredito = (_TransacaoPreAutorizacaoCartaoCredito)GetDelegateFromDLL("TransacaoPreAutorizacaoCartaoCredito", typeof(_TransacaoPreAutorizacaoCartaoCredito));
 
@@ -225,7 +225,7 @@ namespace Renvavex.TEF.Linx
             iNumeroControle = 0;
 
             if (!CarregaDLL())
-                return 11; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
 
             dllTransacaoPreAutorizacaoCartaoFrota = (_TransacaoPreAutorizacaoCartaoFrota)GetDelegateFromDLL("TransacaoPreAutorizacaoCartaoFrota", typeof(_TransacaoPreAutorizacaoCartaoFrota));
 
@@ -246,7 +246,7 @@ namespace Renvavex.TEF.Linx
         {
 
             if (!CarregaDLL())
-                return 11; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
 
             dllTransacaoFuncaoEspecial = (_TransacaoFuncaoEspecial)GetDelegateFromDLL("TransacaoFuncaoEspecial", typeof(_TransacaoFuncaoEspecial));
 
@@ -264,7 +264,7 @@ namespace Renvavex.TEF.Linx
             iNumeroControle = 0;
 
             if (!CarregaDLL())
-                return 11; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
 
             dllTransacaoResumoVendas = (_TransacaoResumoVendas)GetDelegateFromDLL("TransacaoResumoVendas", typeof(_TransacaoResumoVendas));
 
@@ -289,7 +289,7 @@ namespace Renvavex.TEF.Linx
             iNumeroControle = 0;
 
             if (!CarregaDLL())
-                return 11; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
 
             dllTransacaoCartaoCreditoCompleta = (_TransacaoCartaoCreditoCompleta)GetDelegateFromDLL("TransacaoCartaoCreditoCompleto", typeof(_TransacaoCartaoCreditoCompleta));
 
@@ -324,7 +324,7 @@ namespace Renvavex.TEF.Linx
             iNumeroControle = 0;
 
             if (!CarregaDLL())
-                return 11; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
 
             dllTransacaoCartaoDebitoCompleta = (_TransacaoCartaoDebitoCompleta)GetDelegateFromDLL("TransacaoCartaoDebitoCompleta", typeof(_TransacaoCartaoDebitoCompleta));
 
@@ -361,7 +361,7 @@ namespace Renvavex.TEF.Linx
             iNumeroControle = 0;
 
             if (!CarregaDLL())
-                return 11; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
 
             dllTransacaoCartaoVoucherCompleta = (_TransacaoCartaoVoucherCompleta)GetDelegateFromDLL("TransacaoCartaoVoucherCompleta", typeof(_TransacaoCartaoVoucherCompleta));
 
@@ -390,7 +390,7 @@ namespace Renvavex.TEF.Linx
             iNumeroControle = 0;
 
             if (!CarregaDLL())
-                return 11; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
 
             StringBuilder sValorTransacao = new StringBuilder(FormataValorDPOS(12, dValorTransacao));
             StringBuilder sNumeroCupom = new StringBuilder(String.Format("{0:d6}", iNumeroCupom));
@@ -417,7 +417,7 @@ namespace Renvavex.TEF.Linx
             sDadosRetorno = "";
 
             if (!CarregaDLL())
-                return 11; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
 
             StringBuilder sValorTransacao = new StringBuilder(FormataValorDPOS(12, dValorTransacao));
             StringBuilder sNumeroCupom = new StringBuilder(String.Format("{0:d6}", iNumeroCupom));
@@ -448,7 +448,7 @@ namespace Renvavex.TEF.Linx
             iNumeroControle = 0;
 
             if (!CarregaDLL())
-                return 11; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
 
             StringBuilder sNumeroControle = new StringBuilder("0000000");
 
@@ -472,7 +472,7 @@ namespace Renvavex.TEF.Linx
             sMensagemOperador = "";
 
             if (!CarregaDLL())
-                return 11; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
 
             StringBuilder sNumeroControle = new StringBuilder("0000000");
             byte[] bMsgOperador = new byte[64];
@@ -499,7 +499,7 @@ namespace Renvavex.TEF.Linx
             iNumeroControle = 0;
 
             if (!CarregaDLL())
-                return 11; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
 
             StringBuilder sCodigoArea = new StringBuilder(String.Format("{0:d2}", iCodigoArea));
             StringBuilder sNumeroTelefone1 = new StringBuilder(String.Format("{0,-9}", sNumeroTelefone));
@@ -524,7 +524,7 @@ namespace Renvavex.TEF.Linx
             iNumeroControle = 0;
 
             if (!CarregaDLL())
-                return 11; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
 
             StringBuilder sNumeroControle = new StringBuilder("000000");
             StringBuilder sNumeroCupom = new StringBuilder(String.Format("{0:d6}", iNumeroCupom));
@@ -549,7 +549,7 @@ namespace Renvavex.TEF.Linx
             iNumeroControle = 0;
 
             if (!CarregaDLL())
-                return 11; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
 
             StringBuilder sCNPJMerchant = new StringBuilder(String.Format("{0,-14}", sCNPJ));
             StringBuilder sNumeroSerieTerminal = new StringBuilder(String.Format("{0,-11}", sNumeroSerie));
@@ -585,7 +585,7 @@ namespace Renvavex.TEF.Linx
             iNumeroControle = 0;
 
             if (!CarregaDLL())
-                return 11; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
 
             StringBuilder sCNPJMerchant = new StringBuilder(String.Format("{0,-14}", sCNPJ));
             StringBuilder sNumeroSerieTerminal = new StringBuilder(String.Format("{0,-11}", sNumeroSerie));
@@ -617,7 +617,7 @@ namespace Renvavex.TEF.Linx
             iNumeroControle = 0;
 
             if (!CarregaDLL())
-                return 11; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
 
             StringBuilder sValorTransacao = new StringBuilder(FormataValorDPOS(12, dValorTransacao));
             StringBuilder sNumeroCupom = new StringBuilder(String.Format("{0:d6}", iNumeroCupom));
@@ -642,7 +642,7 @@ namespace Renvavex.TEF.Linx
             iNumeroControle = 0;
 
             if (!CarregaDLL())
-                return 11; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
 
             StringBuilder sValorTransacao = new StringBuilder();
             sValorTransacao.AppendFormat("{0:d12}", (int)(valorTransacao * 100));
@@ -671,7 +671,7 @@ namespace Renvavex.TEF.Linx
             planos = "";
 
             if (!CarregaDLL())
-                return 11; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
 
             StringBuilder sValorTransacao = new StringBuilder();
             sValorTransacao.AppendFormat("{0:d12}", (int)(valorTransacao * 100));
@@ -701,7 +701,7 @@ namespace Renvavex.TEF.Linx
             iNumeroControle = 0;
 
             if (!CarregaDLL())
-                return 11; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL; //Erro TEF - Arquivo DLL PGWeb nao encontrado ou erro
 
             StringBuilder sValorTransacao = new StringBuilder(FormataValorDPOS(12, dValorTransacao));
             StringBuilder sNumeroCupom = new StringBuilder(String.Format("{0:d6}", iNumeroCupom));

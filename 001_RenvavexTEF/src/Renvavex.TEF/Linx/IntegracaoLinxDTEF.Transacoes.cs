@@ -11,7 +11,7 @@ namespace Renvavex.TEF.Linx
 
             if (!CarregaDLL())
             {
-                return 11;
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL;
             }
 
             StringBuilder sValorTransacao = new StringBuilder(FormataValorDPOS(12, dValorTransacao));
@@ -27,7 +27,7 @@ namespace Renvavex.TEF.Linx
                 DescarregaDLL();
             }
 
-            if (iRetorno == 0)
+            if (iRetorno == (int)eErros.SEM__ERROS)
             {
                 iNumeroControle = Conversor.ToIntDef(sNumeroControle.ToString(), 0);
             }
@@ -41,7 +41,7 @@ namespace Renvavex.TEF.Linx
 
             if (!CarregaDLL())
             {
-                return 11;
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL;
             }
 
             StringBuilder sValorTransacao = new StringBuilder(FormataValorDPOS(12, dValorTransacao));
@@ -57,7 +57,7 @@ namespace Renvavex.TEF.Linx
                 DescarregaDLL();
             }
 
-            if (iRetorno == 0)
+            if (iRetorno == (int)eErros.SEM__ERROS)
             {
                 iNumeroControle = Conversor.ToIntDef(sNumeroControle.ToString(), 0);
             }
@@ -71,7 +71,7 @@ namespace Renvavex.TEF.Linx
 
             if (!CarregaDLL())
             {
-                return 11;
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL;
             }
 
             dllTransacaoSimulacaoPrivateLabel = (_TransacaoSimulacaoPrivateLabel)GetDelegateFromDLL(
@@ -83,7 +83,7 @@ namespace Renvavex.TEF.Linx
 
             int iRetorno = dllTransacaoSimulacaoPrivateLabel(sValorTransacao, sNumeroCupom, sNumeroControle);
 
-            if (iRetorno == 0)
+            if (iRetorno == (int)eErros.SEM__ERROS)
             {
                 iNumeroControle = Conversor.ToIntDef(sNumeroControle.ToString(), 0);
             }
@@ -102,7 +102,7 @@ namespace Renvavex.TEF.Linx
 
             if (!CarregaDLL())
             {
-                return 11;
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL;
             }
 
             dllTransacaoConsultaPrivateLabel = (_TransacaoConsultaPrivateLabel)GetDelegateFromDLL(
@@ -114,7 +114,7 @@ namespace Renvavex.TEF.Linx
 
             int iRetorno = dllTransacaoConsultaPrivateLabel(sValorTransacao, sNumeroCupom, sNumeroControle);
 
-            if (iRetorno == 0)
+            if (iRetorno == (int)eErros.SEM__ERROS)
             {
                 iNumeroControle = Conversor.ToIntDef(sNumeroControle.ToString(), 0);
             }
@@ -133,7 +133,7 @@ namespace Renvavex.TEF.Linx
 
             if (!CarregaDLL())
             {
-                return 11;
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL;
             }
 
             dllTransacaoPagamentoPrivateLabel = (_TransacaoPagamentoPrivateLabel)GetDelegateFromDLL(
@@ -145,7 +145,7 @@ namespace Renvavex.TEF.Linx
 
             int iRetorno = dllTransacaoPagamentoPrivateLabel(sValorTransacao, sNumeroCupom, sNumeroControle);
 
-            if (iRetorno == 0)
+            if (iRetorno == (int)eErros.SEM__ERROS)
             {
                 iNumeroControle = Conversor.ToIntDef(sNumeroControle.ToString(), 0);
             }
@@ -164,7 +164,7 @@ namespace Renvavex.TEF.Linx
 
             if (!CarregaDLL())
             {
-                return 11;
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL;
             }
 
             StringBuilder sValorTransacao = new StringBuilder(FormataValorDPOS(12, dValorTransacao));
@@ -181,7 +181,7 @@ namespace Renvavex.TEF.Linx
                 DescarregaDLL();
             }
 
-            if (iRetorno == 0)
+            if (iRetorno == (int)eErros.SEM__ERROS)
             {
                 iNumeroControle = Conversor.ToIntDef(sNumeroControle.ToString(), 0);
             }
@@ -194,7 +194,7 @@ namespace Renvavex.TEF.Linx
             iNumeroControle = 0;
             if (!CarregaDLL())
             {
-                return 11;
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL;
             }
 
             StringBuilder sValorTransacao = new StringBuilder(FormataValorDPOS(12, dValorTransacao));
@@ -211,7 +211,7 @@ namespace Renvavex.TEF.Linx
                 DescarregaDLL();
             }
 
-            if (iRetorno == 0)
+            if (iRetorno == (int)eErros.SEM__ERROS)
             {
                 iNumeroControle = Conversor.ToIntDef(sNumeroControle.ToString(), 0);
             }
@@ -224,7 +224,7 @@ namespace Renvavex.TEF.Linx
             iNumeroControle = 0;
             if (!CarregaDLL())
             {
-                return 11;
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL;
             }
 
             StringBuilder sValorTransacao = new StringBuilder(FormataValorDPOS(12, dValorTransacao));
@@ -240,7 +240,7 @@ namespace Renvavex.TEF.Linx
                 DescarregaDLL();
             }
 
-            if (iRetorno == 0)
+            if (iRetorno == (int)eErros.SEM__ERROS)
             {
                 iNumeroControle = Conversor.ToIntDef(sNumeroControle.ToString(), 0);
             }
@@ -253,7 +253,7 @@ namespace Renvavex.TEF.Linx
             iNumeroControle = 0;
             if (!CarregaDLL())
             {
-                return 11;
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL;
             }
 
             StringBuilder sNumeroCupom = new StringBuilder(string.Format("{0:d6}", iNumeroCupom));
@@ -269,7 +269,7 @@ namespace Renvavex.TEF.Linx
                 DescarregaDLL();
             }
 
-            if (iRetorno == 0)
+            if (iRetorno == (int)eErros.SEM__ERROS)
             {
                 iNumeroControle = Conversor.ToIntDef(sNumeroControle.ToString(), 0);
             }
@@ -282,7 +282,7 @@ namespace Renvavex.TEF.Linx
             iNumeroControle = 0;
             if (!CarregaDLL())
             {
-                return 11;
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL;
             }
 
             StringBuilder sNumeroCupom = new StringBuilder(string.Format("{0:d6}", iNumeroCupom));
@@ -298,7 +298,7 @@ namespace Renvavex.TEF.Linx
                 DescarregaDLL();
             }
 
-            if (iRetorno == 0)
+            if (iRetorno == (int)eErros.SEM__ERROS)
             {
                 iNumeroControle = Conversor.ToIntDef(sNumeroControle.ToString(), 0);
             }
@@ -311,7 +311,7 @@ namespace Renvavex.TEF.Linx
             iNumeroControle = 0;
             if (!CarregaDLL())
             {
-                return 11;
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL;
             }
 
             StringBuilder sValorTransacao = new StringBuilder(FormataValorDPOS(12, dValorTransacao));
@@ -328,7 +328,7 @@ namespace Renvavex.TEF.Linx
                 DescarregaDLL();
             }
 
-            if (iRetorno == 0)
+            if (iRetorno == (int)eErros.SEM__ERROS)
             {
                 iNumeroControle = Conversor.ToIntDef(sNumeroControle.ToString(), 0);
             }
@@ -341,7 +341,7 @@ namespace Renvavex.TEF.Linx
             iNumeroControle = 0;
             if (!CarregaDLL())
             {
-                return 11;
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL;
             }
 
             StringBuilder sValorTransacao = new StringBuilder(FormataValorDPOS(12, dValorTransacao));
@@ -358,7 +358,7 @@ namespace Renvavex.TEF.Linx
                 DescarregaDLL();
             }
 
-            if (iRetorno == 0)
+            if (iRetorno == (int)eErros.SEM__ERROS)
             {
                 iNumeroControle = Conversor.ToIntDef(sNumeroControle.ToString(), 0);
             }
@@ -371,7 +371,7 @@ namespace Renvavex.TEF.Linx
             iNumeroControle = 0;
             if (!CarregaDLL())
             {
-                return 11;
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL;
             }
 
             StringBuilder sValorTransacao = new StringBuilder(FormataValorDPOS(12, dValorTransacao));
@@ -388,7 +388,7 @@ namespace Renvavex.TEF.Linx
                 DescarregaDLL();
             }
 
-            if (iRetorno == 0)
+            if (iRetorno == (int)eErros.SEM__ERROS)
             {
                 iNumeroControle = Conversor.ToIntDef(sNumeroControle.ToString(), 0);
             }
@@ -400,7 +400,7 @@ namespace Renvavex.TEF.Linx
         {
             if (!CarregaDLL())
             {
-                return 11;
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL;
             }
 
             StringBuilder sNumeroControle = new StringBuilder(string.Format("{0:d6}", iNumeroControle));
@@ -422,7 +422,7 @@ namespace Renvavex.TEF.Linx
         {
             if (!CarregaDLL())
             {
-                return 11;
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL;
             }
 
             StringBuilder sNumeroControle = new StringBuilder(string.Format("{0:d6}", iNumeroControle));
@@ -444,7 +444,7 @@ namespace Renvavex.TEF.Linx
         {
             if (!CarregaDLL())
             {
-                return 11;
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL;
             }
 
             StringBuilder sNumeroControle = new StringBuilder(string.Format("{0:d6}", iNumeroControle));
@@ -465,7 +465,7 @@ namespace Renvavex.TEF.Linx
         {
             if (!CarregaDLL())
             {
-                return 11;
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL;
             }
 
             StringBuilder sNumeroControle = new StringBuilder(string.Format("{0:d6}", iNumeroControle));
@@ -487,7 +487,7 @@ namespace Renvavex.TEF.Linx
         {
             if (!CarregaDLL())
             {
-                return 11;
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL;
             }
 
             StringBuilder sNumeroControle = new StringBuilder(string.Format("{0:d6}", iNumeroControle));
@@ -508,7 +508,7 @@ namespace Renvavex.TEF.Linx
         {
             if (!CarregaDLL())
             {
-                return 11;
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL;
             }
 
             StringBuilder sNumeroControle = new StringBuilder(string.Format("{0:d6}", iNumeroControle));
@@ -530,7 +530,7 @@ namespace Renvavex.TEF.Linx
         {
             if (!CarregaDLL())
             {
-                return 11;
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL;
             }
 
             StringBuilder sNumeroControle = new StringBuilder(string.Format("{0:d6}", iNumeroControle));
@@ -550,7 +550,7 @@ namespace Renvavex.TEF.Linx
         {
             if (!CarregaDLL())
             {
-                return 11;
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL;
             }
 
             dllFinalizaTransacao = (_FinalizaTransacao)GetDelegateFromDLL("FinalizaTransacao", typeof(_FinalizaTransacao));
@@ -571,7 +571,7 @@ namespace Renvavex.TEF.Linx
 
             if (!CarregaDLL())
             {
-                return 11;
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL;
             }
 
             byte[] bMensagem = new byte[21];
@@ -580,7 +580,7 @@ namespace Renvavex.TEF.Linx
 
             int iRetorno = dllUltimaMensagemTEF(bMensagem);
 
-            if (iRetorno == 0)
+            if (iRetorno == (int)eErros.SEM__ERROS)
             {
                 sMensagem = System.Text.Encoding.ASCII.GetString(bMensagem);
             }
@@ -596,7 +596,7 @@ namespace Renvavex.TEF.Linx
         {
             if (!CarregaDLL())
             {
-                return 11;
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL;
             }
 
             dllTransacaoReimpressaoCupom = (_TransacaoReimpressaoCupom)GetDelegateFromDLL("TransacaoReimpressaoCupom",
@@ -616,7 +616,7 @@ namespace Renvavex.TEF.Linx
         {
             if (!CarregaDLL())
             {
-                return 11;
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL;
             }
 
             dllConfiguraDPOS = (_ConfiguraDPOS)GetDelegateFromDLL("ConfiguraDPOS", typeof(_ConfiguraDPOS));
@@ -635,7 +635,7 @@ namespace Renvavex.TEF.Linx
         {
             if (!CarregaDLL())
             {
-                return 11;
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL;
             }
 
             dllInicializaDPOS = (_InicializaDPOS)GetDelegateFromDLL("InicializaDPOS", typeof(_InicializaDPOS));
@@ -654,7 +654,7 @@ namespace Renvavex.TEF.Linx
         {
             if (!CarregaDLL())
             {
-                return 11;
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL;
             }
 
             dllFinalizaDPOS = (_FinalizaDPOS)GetDelegateFromDLL("FinalizaDPOS", typeof(_FinalizaDPOS));
@@ -685,7 +685,7 @@ namespace Renvavex.TEF.Linx
 
             int iRetorno = dllObtemUltimoErro(bErro);
 
-            if (iRetorno == 0)
+            if (iRetorno == (int)eErros.SEM__ERROS)
             {
                 sErro = System.Text.Encoding.ASCII.GetString(bErro);
             }
@@ -713,7 +713,7 @@ namespace Renvavex.TEF.Linx
 
             int iRetorno = dllDadosUltimaTransacaoNaoAprovada(bDadosTransacaoNaoAprovada);
 
-            if (iRetorno == 0)
+            if (iRetorno == (int)eErros.SEM__ERROS)
             {
                 sDadosTransacaoNaoAprovada = System.Text.Encoding.ASCII.GetString(bDadosTransacaoNaoAprovada);
             }
@@ -730,7 +730,7 @@ namespace Renvavex.TEF.Linx
             
             if (!CarregaDLL())
             {
-                return 11;
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL;
             }
 
             byte[] bDados = Encoding.ASCII.GetBytes(string.Format("{0,-2048}", sDados).ToCharArray());
@@ -739,7 +739,7 @@ namespace Renvavex.TEF.Linx
 
             int iRetorno = dllTransacaoEspecial(iCodigoTransacao, bDados);
 
-            if (iRetorno == 0)
+            if (iRetorno == (int)eErros.SEM__ERROS)
             {
                 sDados = System.Text.Encoding.ASCII.GetString(bDados);
             }
@@ -774,7 +774,7 @@ namespace Renvavex.TEF.Linx
         {
             if (!CarregaDLL())
             {
-                return 11;
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL;
             }
 
             dllTrataDesfazimento = (_TrataDesfazimento)GetDelegateFromDLL("TrataDesfazimento", typeof(_TrataDesfazimento));
@@ -797,7 +797,7 @@ namespace Renvavex.TEF.Linx
 
             if (!CarregaDLL())
             {
-                return 11;
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL;
             }
 
             StringBuilder sNumeroEmpresa = new StringBuilder(string.Format("{0:d4}", iNumeroEmpresa));
@@ -812,7 +812,7 @@ namespace Renvavex.TEF.Linx
             int iRetorno = dllConsultaTransacao(sNumeroEmpresa, sNumeroLoja, sNumeroPDV, sSolicitacao2,
                 bResposta, bMensagemErro);
 
-            if (iRetorno == 0)
+            if (iRetorno == (int)eErros.SEM__ERROS)
             {
                 sResposta = System.Text.Encoding.ASCII.GetString(bResposta);
             }
@@ -829,7 +829,7 @@ namespace Renvavex.TEF.Linx
         {
             if (!CarregaDLL())
             {
-                return 11;
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL;
             }
 
             StringBuilder sNomeAutomacao2 = new StringBuilder(string.Format("{0,-20}", sNomeAutomacao));
@@ -852,7 +852,7 @@ namespace Renvavex.TEF.Linx
         {
             if (!CarregaDLL())
             {
-                return 11;
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL;
             }
 
             StringBuilder sCodigoBandeira2 = new StringBuilder(sCodigoBandeira);
@@ -873,7 +873,7 @@ namespace Renvavex.TEF.Linx
         {
             if (!CarregaDLL())
             {
-                return 11;
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL;
             }
 
             StringBuilder sCodigoRede2 = new StringBuilder(sCodigoRede);
@@ -894,7 +894,7 @@ namespace Renvavex.TEF.Linx
         {
             if (!CarregaDLL())
             {
-                return 11;
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL;
             }
 
             StringBuilder sNumeroEmpresa = new StringBuilder(string.Format("{0:d4}", iNumeroEmpresa));
@@ -919,7 +919,7 @@ namespace Renvavex.TEF.Linx
 
             if (!CarregaDLL())
             {
-                return 11;
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL;
             }
 
             StringBuilder sNumeroControle = new StringBuilder("0000000");
@@ -933,7 +933,7 @@ namespace Renvavex.TEF.Linx
                 DescarregaDLL();
             }
 
-            if (iRetorno == 0)
+            if (iRetorno == (int)eErros.SEM__ERROS)
             {
                 iNumeroControle = Conversor.ToIntDef(sNumeroControle.ToString(), 0);
             }
@@ -947,16 +947,16 @@ namespace Renvavex.TEF.Linx
 
             if (!CarregaDLL())
             {
-                return 11;
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL;
             }
 
             byte[] bDados = new byte[590];
 
-            dllProcuraPinPad = ((_ProcuraPinPad)GetDelegateFromDLL("ProcuraPinPad", typeof(_ProcuraPinPad)));
+            dllProcuraPinPad = (_ProcuraPinPad)GetDelegateFromDLL("ProcuraPinPad", typeof(_ProcuraPinPad));
 
             int iRetorno = dllProcuraPinPad(bDados);
 
-            if (iRetorno == 0)
+            if (iRetorno == (int)eErros.SEM__ERROS)
             {
                 sDados = System.Text.Encoding.ASCII.GetString(bDados);
             }
@@ -976,7 +976,7 @@ namespace Renvavex.TEF.Linx
 
             if (!CarregaDLL())
             {
-                return 11;
+                return (int)eErros.ERRO__AO__CARREGAR__A__DLL;
             }
 
             StringBuilder sValorTransacao = new StringBuilder(FormataValorDPOS(12, dValorTransacao));
@@ -994,7 +994,7 @@ namespace Renvavex.TEF.Linx
             {
                 DescarregaDLL();
             }
-            if (iRetorno == 0)
+            if (iRetorno == (int)eErros.SEM__ERROS)
             {
                 iNumeroControle = Conversor.ToIntDef(sNumeroControle.ToString(), 0);
             }
