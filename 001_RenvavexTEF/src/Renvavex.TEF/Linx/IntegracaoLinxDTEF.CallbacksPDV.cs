@@ -30,8 +30,7 @@ namespace Renvavex.TEF.Linx
 
             if(iRetorno == 0)
             {
-                byte[] arrByteCartao = new byte[sCartao.Length + 1];
-                arrByteCartao = Encoding.ASCII.GetBytes(sCartao + '\0');
+                byte[] arrByteCartao = Encoding.ASCII.GetBytes(sCartao + '\0');
 
                 Marshal.Copy(arrByteCartao, 0, cartao, arrByteCartao.Length);
             }
@@ -128,7 +127,6 @@ namespace Renvavex.TEF.Linx
         {
             const int TAM_MAX = 12;
             byte[] arrByte = new byte[TAM_MAX];
-            char[] arrCaracteres = new char[TAM_MAX];
 
             string sLabel = label.ToString();
 
@@ -156,7 +154,6 @@ namespace Renvavex.TEF.Linx
         {
             const int TAM_MAX = 12;
             byte[] arrByte = new byte[TAM_MAX];
-            char[] arrCaracteres = new char[TAM_MAX];
 
             string sLabel = label.ToString();
             string sParametros = parametros.ToString();
@@ -190,13 +187,13 @@ namespace Renvavex.TEF.Linx
             byte[] arrByte = new byte[TAM_MAX + 1];
 
             string sLabel = label.ToString();
-            int iDigitoMinimo = ToIntDef(numeroMinimo.ToString());
-            int iDigitoMaximo = ToIntDef(numeroMaximo.ToString());
+            int iNumeroMinimo = ToIntDef(numeroMinimo.ToString());
+            int iNumeroMaximo = ToIntDef(numeroMaximo.ToString());
 
             Marshal.Copy(numero, arrByte, 0, arrByte.Length);
             string sNumero = Encoding.ASCII.GetString(arrByte);
 
-            int iRetorno = oGerenciadorSemTelas.EntraNumero(sLabel, ref sNumero, iDigitoMinimo, iDigitoMaximo, minimoDigitos, maximoDigitos, digitosExatos);
+            int iRetorno = oGerenciadorSemTelas.EntraNumero(sLabel, ref sNumero, iNumeroMinimo, iNumeroMaximo, minimoDigitos, maximoDigitos, digitosExatos);
 
             if (iRetorno == 0)
             {
@@ -366,7 +363,6 @@ namespace Renvavex.TEF.Linx
             byte[] arrValorParcela = new byte[13];
             byte[] arrValorEntrada = new byte[13];
             byte[] arrData = new byte[11];
-            byte[] arrAuxiliar = new byte[3];
             Marshal.Copy(valorMinimoParcela, arrValorMinimoParcela, 0, arrValorMinimoParcela.Length);
             Marshal.Copy(numeroParcelas, arrNumeroParcelas, 0, arrNumeroParcelas.Length);
             Marshal.Copy(valorTransacao, arrValorTransacao, 0, arrValorTransacao.Length);

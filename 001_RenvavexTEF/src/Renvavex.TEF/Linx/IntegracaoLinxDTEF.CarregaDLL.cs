@@ -93,8 +93,8 @@ namespace Renvavex.TEF.Linx
                 
                 
                 dllRegPDVEntraNumero = (_RegPDVEntraNumero)GetDelegateFromDLL("RegPDVEntraNumero",typeof(_RegPDVEntraNumero));
-                _CallBackPDVEntraNumero teste = new _CallBackPDVEntraNumero(CallBackPDVEntraNumero);
-                gcHandleEntraNumero = GCHandle.Alloc( teste );
+                _CallBackPDVEntraNumero cbEntraNumero = new _CallBackPDVEntraNumero(CallBackPDVEntraNumero);
+                gcHandleEntraNumero = GCHandle.Alloc( cbEntraNumero );
                 dllRegPDVEntraNumero((_CallBackPDVEntraNumero)gcHandleEntraNumero.Target);
                 
                 
@@ -187,19 +187,15 @@ namespace Renvavex.TEF.Linx
         public Object GetDelegateFromDLL(String pFunction , Type pType)
         {
             IntPtr nIntPtrFuncAddr=GetProcAddress(dllHandle,pFunction);
-            Object miObject = Marshal.GetDelegateForFunctionPointer(nIntPtrFuncAddr,pType);
-            return miObject;
+            return Marshal.GetDelegateForFunctionPointer(nIntPtrFuncAddr,pType);
         }
 
         private String FormataValorDPOS(Int32 iQuantDigitos, Decimal dValor)
         {
             String Formatacao;
-            String sRetorno;
 
             Formatacao = "{0:d" + iQuantDigitos.ToString() + "}"; 
-            sRetorno = String.Format(Formatacao,(Int32)(dValor * 100.0M));
-            
-            return( sRetorno );
+            return String.Format(Formatacao,(Int32)(dValor * 100.0M));
         }
         
         private String FormataSimNaoDPOS(Boolean bSim)
@@ -226,16 +222,16 @@ namespace Renvavex.TEF.Linx
             StringBuilder sValorTransacao = new StringBuilder(FormataValorDPOS(12,dValorTransacao));
             StringBuilder sNumeroCupom = new StringBuilder(String.Format("{0:d6}",iNumeroCupom));
             StringBuilder sNumeroControle = new StringBuilder("000000");
-            Int32 iRev = dllTransacaoCartaoCredito(sValorTransacao,sNumeroCupom,sNumeroControle);
+            Int32 iRetorno = dllTransacaoCartaoCredito(sValorTransacao,sNumeroCupom,sNumeroControle);
 
-            if(iRev == (int)eErros.SEM__ERROS)
+            if(iRetorno == (int)eErros.SEM__ERROS)
             {
                 iNumeroControle=Conversor.ToIntDef(sNumeroControle.ToString(),0);
             }
             if(!bManterDLLCarregada)
                 DescarregaDLL();
             
-            return(iRev);
+            return(iRetorno);
         }
 
         public Int32 TransacaoCartaoDebito(Decimal dValorTransacao, Int32 iNumeroCupom,out Int32 iNumeroControle)
@@ -251,9 +247,9 @@ namespace Renvavex.TEF.Linx
             StringBuilder sValorTransacao = new StringBuilder(FormataValorDPOS(12,dValorTransacao));
             StringBuilder sNumeroCupom = new StringBuilder(String.Format("{0:d6}",iNumeroCupom));
             StringBuilder sNumeroControle = new StringBuilder("0000000");
-            Int32 iRev = dllTransacaoCartaoDebito(sValorTransacao,sNumeroCupom,sNumeroControle);
+            Int32 iRetorno = dllTransacaoCartaoDebito(sValorTransacao,sNumeroCupom,sNumeroControle);
 
-            if(iRev == (int)eErros.SEM__ERROS)
+            if(iRetorno == (int)eErros.SEM__ERROS)
             {
                 iNumeroControle=Conversor.ToIntDef(sNumeroControle.ToString(),0);
             }
@@ -262,7 +258,7 @@ namespace Renvavex.TEF.Linx
             if(!bManterDLLCarregada)
                 DescarregaDLL();
             
-            return(iRev);
+            return(iRetorno);
         }
 
         public Int32 TransacaoEstatistica(out Int32 iNumeroControle)
@@ -276,9 +272,9 @@ namespace Renvavex.TEF.Linx
             dllTransacaoEstatistica = (_TransacaoEstatistica)GetDelegateFromDLL("TransacaoEstatistica",typeof(_TransacaoEstatistica));
 
             StringBuilder sNumeroControle = new StringBuilder("0000000");
-            Int32 iRev = dllTransacaoEstatistica(sNumeroControle);
+            Int32 iRetorno = dllTransacaoEstatistica(sNumeroControle);
 
-            if(iRev == (int)eErros.SEM__ERROS)
+            if(iRetorno == (int)eErros.SEM__ERROS)
             {
                 iNumeroControle=Conversor.ToIntDef(sNumeroControle.ToString(),0);
             }      
@@ -286,7 +282,7 @@ namespace Renvavex.TEF.Linx
             if(!bManterDLLCarregada)
                 DescarregaDLL();
             
-            return(iRev);        
+            return(iRetorno);        
         }
 
         public Int32 TransacaoCartaoParceleMais( Decimal dValorTransacao, Int32 iNumeroCupom, out Int32 iNumeroControle, Int32 iCodigoTabela )
@@ -304,9 +300,9 @@ namespace Renvavex.TEF.Linx
             StringBuilder sNumeroControle = new StringBuilder("0000000");
             StringBuilder sCodigoTabela = new StringBuilder(String.Format("{0:d2}",iCodigoTabela ));
 
-            Int32 iRev = dllTransacaoCartaoParceleMais(sValorTransacao,sNumeroCupom,sNumeroControle,sCodigoTabela);
+            Int32 iRetorno = dllTransacaoCartaoParceleMais(sValorTransacao,sNumeroCupom,sNumeroControle,sCodigoTabela);
 
-            if(iRev==(int)eErros.SEM__ERROS)
+            if(iRetorno==(int)eErros.SEM__ERROS)
             {
                 iNumeroControle=Conversor.ToIntDef(sNumeroControle.ToString(),0);
             }
@@ -318,7 +314,7 @@ namespace Renvavex.TEF.Linx
             if(!bManterDLLCarregada)
                 DescarregaDLL();
             
-            return(iRev);
+            return(iRetorno);
         }
 
 
@@ -342,7 +338,7 @@ namespace Renvavex.TEF.Linx
             }
 
             dllTransacaoCartaoParceleMaisCompleta = (_TransacaoCartaoParceleMaisCompleta)GetDelegateFromDLL("TransacaoCartaoParceleMaisCompleta",typeof(_TransacaoCartaoParceleMaisCompleta));
-            Int32 iRev = dllTransacaoCartaoParceleMaisCompleta( sValorTransacao
+            Int32 iRetorno = dllTransacaoCartaoParceleMaisCompleta( sValorTransacao
                                                                 ,sNumeroCupom
                                                                 ,sNumeroControle
                                                                 ,sCodigoTabela
@@ -351,7 +347,7 @@ namespace Renvavex.TEF.Linx
                                                                 ,sVencimentoPrimeiraParcela
                                                                 ,sPermiteAlteracao);
 
-            if(iRev==(int)eErros.SEM__ERROS)
+            if(iRetorno==(int)eErros.SEM__ERROS)
             {
                 iNumeroControle=Conversor.ToIntDef(sNumeroControle.ToString(),0);
             }
@@ -360,7 +356,7 @@ namespace Renvavex.TEF.Linx
                 DescarregaDLL();
 
 
-            return(iRev);
+            return(iRetorno);
         }
 
         public Int32 TransacaoCartaoVoucher(Decimal dValorTransacao, Int32 iNumeroCupom,out Int32 iNumeroControle)
@@ -377,9 +373,9 @@ namespace Renvavex.TEF.Linx
             StringBuilder sNumeroCupom = new StringBuilder(String.Format("{0:d6}",iNumeroCupom));
             StringBuilder sNumeroControle = new StringBuilder("0000000");
             
-            Int32 iRev = dllTransacaoCartaoVoucher(sValorTransacao,sNumeroCupom,sNumeroControle);
+            Int32 iRetorno = dllTransacaoCartaoVoucher(sValorTransacao,sNumeroCupom,sNumeroControle);
 
-            if(iRev == (int)eErros.SEM__ERROS)
+            if(iRetorno == (int)eErros.SEM__ERROS)
             {
                 iNumeroControle=Conversor.ToIntDef(sNumeroControle.ToString(),0);
             }
@@ -387,7 +383,7 @@ namespace Renvavex.TEF.Linx
             if(!bManterDLLCarregada)
                 DescarregaDLL();
             
-            return(iRev);
+            return(iRetorno);
         }
         
 
@@ -409,19 +405,19 @@ namespace Renvavex.TEF.Linx
             StringBuilder sDtDataPrimeiroCheque = new StringBuilder(FormataDataDPOS(dtDataPrimeiroCheque));
             StringBuilder sCarenciaPrimeiroCheque = new StringBuilder(String.Format("{0:d3}",iCarenciaPrimeiroCheque));
 
-            Int32 iRev = dllTransacaoCheque(sValorTransacao,sNumeroCupom,
+            Int32 iRetorno = dllTransacaoCheque(sValorTransacao,sNumeroCupom,
                                             sNumeroControle,sQuantidadeCheque,
                                             sPeriodicidadeCheque,sDtDataPrimeiroCheque,
                                             sCarenciaPrimeiroCheque);
 
-            if(iRev == (int)eErros.SEM__ERROS)
+            if(iRetorno == (int)eErros.SEM__ERROS)
             {
                 iNumeroControle=Conversor.ToIntDef(sNumeroControle.ToString(),0);
             }
             if(!bManterDLLCarregada)
                 DescarregaDLL();
             
-            return(iRev);
+            return(iRetorno);
         }
 
         public Int32 TransacaoCelular(Decimal dValorTransacao, Int32 iNumeroCupom,out Int32 iNumeroControle)
@@ -437,9 +433,9 @@ namespace Renvavex.TEF.Linx
             StringBuilder sValorTransacao = new StringBuilder(FormataValorDPOS(12,dValorTransacao));
             StringBuilder sNumeroCupom = new StringBuilder(String.Format("{0:d6}",iNumeroCupom));
             StringBuilder sNumeroControle = new StringBuilder("0000000");
-            Int32 iRev = dllTransacaoCelular(sValorTransacao,sNumeroCupom,sNumeroControle);
+            Int32 iRetorno = dllTransacaoCelular(sValorTransacao,sNumeroCupom,sNumeroControle);
 
-            if(iRev == (int)eErros.SEM__ERROS)
+            if(iRetorno == (int)eErros.SEM__ERROS)
             {
                 iNumeroControle=Conversor.ToIntDef(sNumeroControle.ToString(),0);
             }     
@@ -447,7 +443,7 @@ namespace Renvavex.TEF.Linx
             if(!bManterDLLCarregada)
                 DescarregaDLL();
             
-            return(iRev);
+            return(iRetorno);
         }
 
         public Int32 TransacaoCancelamentoCelular(out Int32 iNumeroControle)
@@ -461,9 +457,9 @@ namespace Renvavex.TEF.Linx
             dllTransacaoCancelamentoCelular = (_TransacaoCancelamentoCelular)GetDelegateFromDLL("TransacaoCancelamentoCelular",typeof(_TransacaoCancelamentoCelular));
 
             StringBuilder sNumeroControle = new StringBuilder("0000000");
-            Int32 iRev = dllTransacaoCancelamentoCelular(sNumeroControle);
+            Int32 iRetorno = dllTransacaoCancelamentoCelular(sNumeroControle);
 
-            if(iRev == (int)eErros.SEM__ERROS)
+            if(iRetorno == (int)eErros.SEM__ERROS)
             {
                 iNumeroControle=Conversor.ToIntDef(sNumeroControle.ToString(),0);
             }
@@ -471,7 +467,7 @@ namespace Renvavex.TEF.Linx
             if(!bManterDLLCarregada)
                 DescarregaDLL();
             
-            return(iRev);
+            return(iRetorno);
         }
 
         public Int32 TransacaoCancelamentoGarantiaCheque(Decimal dValorTransacao, out Int32 iNumeroControle)
@@ -487,9 +483,9 @@ namespace Renvavex.TEF.Linx
             StringBuilder sValor = new StringBuilder(FormataValorDPOS(12,dValorTransacao));
             StringBuilder sNumeroControle = new StringBuilder("0000000");
 
-            Int32 iRev = dllTransacaoCancelamentoGarantiaCheque( sValor, sNumeroControle );
+            Int32 iRetorno = dllTransacaoCancelamentoGarantiaCheque( sValor, sNumeroControle );
 
-            if(iRev == (int)eErros.SEM__ERROS)
+            if(iRetorno == (int)eErros.SEM__ERROS)
             {
                 iNumeroControle=Conversor.ToIntDef(sNumeroControle.ToString(),0);
             }      
@@ -497,7 +493,7 @@ namespace Renvavex.TEF.Linx
             if(!bManterDLLCarregada)
                 DescarregaDLL();
             
-            return(iRev);
+            return(iRetorno);
         }
     }
 }

@@ -766,7 +766,7 @@ namespace Renvavex.TEF.Linx
 		/// </summary>
 		public IntegracaoLinxDTEF()
 		{
-			this.dllHandle = (IntPtr)0;
+			this.dllHandle = IntPtr.Zero;
 			bSemTelas = false;
 			bManterDLLCarregada = false;
 			sNomeDLL = "DPOSDRV.DLL";
