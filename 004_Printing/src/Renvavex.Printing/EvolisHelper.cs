@@ -37,9 +37,6 @@ namespace Evolis
             iparam.device = printer;
             string sres = EspfClientProcessor.Send(IP, Port, CommProcType,
                 new Evolis.EspfRequest.EspfSupervision() { method = "SUPERVISION.SetEvent", id = id, parameters = iparam });
-
-            Evolis.EspfRequest.EspfResponse res = new Evolis.EspfRequest.EspfResponse();
-            res.result = sres;   
             return sres;
         }
 

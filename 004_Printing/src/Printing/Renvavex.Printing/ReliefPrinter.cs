@@ -48,7 +48,6 @@ namespace Renvavex.Printing
             var space = 16.6f;
             var elementHeight = 14f;
             var rect = new RectangleF(startPotisionX, startPotisionX, width, elementHeight);
-            using var titleFont = new Font(FontFamily.GenericSansSerif, 10, FontStyle.Bold);
             using var valueFont = new Font(FontFamily.GenericSansSerif, 16, FontStyle.Regular);
             var titleHeight = 20f;
             var rectValue = new RectangleF(startPotisionX, startPotisionX, width, titleHeight);

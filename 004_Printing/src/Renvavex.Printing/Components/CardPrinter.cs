@@ -20,12 +20,12 @@ namespace Renvavex.Printing
                 throw new Exception("Parâmetros inválidos");            
 
             _card = card;
-            var endSessions = EndAllSessions();
-            var init = InitPrinter();
-            var config = ConfigPrinter();
-            var layout = SetLayoutCard();
-            var print = Print();
-            var close = ClosePrint();
+            EndAllSessions();
+            InitPrinter();
+            ConfigPrinter();
+            SetLayoutCard();
+            Print();
+            ClosePrint();
         }
 
         public void Print(object o)
@@ -67,10 +67,8 @@ namespace Renvavex.Printing
             iparam.data = "base64:" + front;
             iparam.session = _session;
 
-            var x = Evolis.EspfClientProcessor.Send(Evolis.BusinessHelper.IP, Evolis.BusinessHelper.Port, Evolis.BusinessHelper.CommProcType,
+            return Evolis.EspfClientProcessor.Send(Evolis.BusinessHelper.IP, Evolis.BusinessHelper.Port, Evolis.BusinessHelper.CommProcType,
                 new EspfPrint() { method = "PRINT.SetBitmap", id = id, parameters = iparam });
-
-            return x;
         }
         private string Print()
         {

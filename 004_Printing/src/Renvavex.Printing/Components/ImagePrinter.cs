@@ -44,8 +44,7 @@ namespace Renvavex.Printing
         {
             if(base64String.Contains(";base64,"))
             {
-                var base64Cleared = base64String.Substring(base64String.LastIndexOf(";base64,") + 8);
-                return base64Cleared;
+                return base64String.Substring(base64String.LastIndexOf(";base64,") + 8);
             }
 
             return base64String;
@@ -88,7 +87,7 @@ namespace Renvavex.Printing
             if (string.IsNullOrWhiteSpace(printerName))
                 return false;
 
-            return PrinterSettingsEx.AsEnumerable(PrinterSettings.InstalledPrinters).Any(x => x == printerName);
+            return PrinterSettings.InstalledPrinters.AsEnumerable().Any(x => x == printerName);
         }
 
         public void Print(object o)

@@ -63,7 +63,7 @@ namespace Renvavex.Printing
             var rectangle = new RectangleF(0, padding, 205, 16);
             var verticalMove = 16.6f;
 
-            using var fontt = new Font(FontFamily.GenericSansSerif, 6, FontStyle.Regular);
+            using var smallFont = new Font(FontFamily.GenericSansSerif, 6, FontStyle.Regular);
             using var font = new Font(FontFamily.GenericSansSerif, 8, FontStyle.Regular);
             e.Graphics.DrawString(nome, font, Brushes.Black, rectangle, formatCenter);
 
@@ -85,7 +85,7 @@ namespace Renvavex.Printing
                                $"{item.quantity}x {item.value.ToString("C")}";
 
                     rectangle = rectangle.MoveY(verticalMove);
-                    e.Graphics.DrawString(Nome, fontt, Brushes.Black, rectangle, format);
+                    e.Graphics.DrawString(Nome, smallFont, Brushes.Black, rectangle, format);
                 }
             }
 
@@ -96,18 +96,18 @@ namespace Renvavex.Printing
             e.Graphics.DrawString(numeracao, font, Brushes.Black, rectangle, formatCenter);
 
             rectangle = rectangle.MoveY(verticalMove);
-            e.Graphics.DrawString(dataEmissao, fontt, Brushes.Black, rectangle, formatCenter);
+            e.Graphics.DrawString(dataEmissao, smallFont, Brushes.Black, rectangle, formatCenter);
 
             rectangle = rectangle.MoveY(40.6f);
-            e.Graphics.DrawString(protocolo, fontt, Brushes.Black, rectangle, formatCenter);
+            e.Graphics.DrawString(protocolo, smallFont, Brushes.Black, rectangle, formatCenter);
 
             rectangle = rectangle.MoveY(verticalMove);
             rectangle.Height = 40;
-            e.Graphics.DrawString(chave, fontt, Brushes.Black, rectangle, formatCenter);
+            e.Graphics.DrawString(chave, smallFont, Brushes.Black, rectangle, formatCenter);
             rectangle.Height = 40;
 
             rectangle = rectangle.MoveY(40.6f);
-            e.Graphics.DrawString(consumidor, fontt, Brushes.Black, rectangle, formatCenter);
+            e.Graphics.DrawString(consumidor, smallFont, Brushes.Black, rectangle, formatCenter);
 
             adapter = new QRCoderAdapter();
             var arrayDanfe = adapter.CreateQRCodeImage(danfe);
