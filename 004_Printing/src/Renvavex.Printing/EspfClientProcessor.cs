@@ -77,10 +77,6 @@ namespace Evolis
                 stream.Close();
 
             }
-            catch (Exception)
-            {
-                throw;
-            }
             finally
             {
                 client.Close();
@@ -115,10 +111,6 @@ namespace Evolis
                     } while (client.IsMessageComplete == false);                    
                 }
 
-            }
-            catch (Exception)
-            {
-                throw;
             }
             finally
             {

@@ -75,16 +75,8 @@ namespace Renvavex.Printing
             string id = "Print" + System.Guid.NewGuid().ToString();
             EspfParamsPrint iparam = new EspfParamsPrint();
             iparam.session = _session;
-            try
-            {
-                string sres = Evolis.EspfClientProcessor.Send(Evolis.BusinessHelper.IP, Evolis.BusinessHelper.Port, Evolis.BusinessHelper.CommProcType,
-                    new EspfPrint() { method = "PRINT.Print", id = id, parameters = iparam });
-                return sres;
-            }
-            catch (Exception)
-            {
-                throw;
-            }
+            return Evolis.EspfClientProcessor.Send(Evolis.BusinessHelper.IP, Evolis.BusinessHelper.Port, Evolis.BusinessHelper.CommProcType,
+                new EspfPrint() { method = "PRINT.Print", id = id, parameters = iparam });
         }
         private string ClosePrint()
         {
