@@ -232,12 +232,16 @@ namespace VelteVan.Win.Tests
         {
             var text = "copiado " + Guid.NewGuid().ToString("N");
             totem.Run($"await browserService.setClipBoardTextValue('{text}');");
+            // Mono answers a clipboard read from another thread through the X server, and at times too late: read again.
             string copied = null;
-            var reader = new Thread(() => copied = Clipboard.GetText());
-            reader.SetApartmentState(ApartmentState.STA);
-            reader.Start();
-            reader.Join();
-            Assert.Equal(text, copied);
+            Kiosk.WaitFor(() =>
+            {
+                var reader = new Thread(() => copied = Clipboard.GetText());
+                reader.SetApartmentState(ApartmentState.STA);
+                reader.Start();
+                reader.Join();
+                return copied == text;
+            }, "the copied text on the clipboard");
             Assert.Contains("text", totem.Run("try { await browserService.setClipBoardTextValue(null); return 'copiado'; } catch (e) { return e; }"));
 
             Func<int> devTools = () => (int)totem.Kiosk.Form.Invoke(new Func<int>(() => System.Windows.Forms.Application.OpenForms.Cast<Form>().Count(form => form.Text == "DevTools")));
