@@ -162,18 +162,19 @@ namespace Renvavex.TEF.Linx
             string sValor = Encoding.ASCII.GetString(arrByte);
 
             int iQuantidadeDecimais = ToIntDef(sParametros.Substring(24, 1));
+            decimal dEscala = (decimal)Math.Pow(10, iQuantidadeDecimais);
 
-            decimal dValorMinimo = ToDecimalDef(sParametros.Substring(0, 12)) / (decimal)Math.Pow(10, iQuantidadeDecimais);
+            decimal dValorMinimo = ToDecimalDef(sParametros.Substring(0, 12)) / dEscala;
 
-            decimal dValorMaximo = ToDecimalDef(sParametros.Substring(12, 12)) / (decimal)Math.Pow(10, iQuantidadeDecimais);
+            decimal dValorMaximo = ToDecimalDef(sParametros.Substring(12, 12)) / dEscala;
 
-            decimal dValor = ToDecimalDef(sValor) / (decimal)Math.Pow(10, iQuantidadeDecimais);
+            decimal dValor = ToDecimalDef(sValor) / dEscala;
 
             int iRetorno = oGerenciadorSemTelas.EntraValorEspecial(sLabel, ref dValor, dValorMinimo, dValorMaximo, iQuantidadeDecimais);
 
             if (iRetorno == 0)
             {
-                arrByte = Encoding.ASCII.GetBytes(string.Format("{0:d" + TAM_MAX + "}", (long)(dValor * (decimal)Math.Pow(10, iQuantidadeDecimais))) + '\0');
+                arrByte = Encoding.ASCII.GetBytes(string.Format("{0:d" + TAM_MAX + "}", (long)(dValor * dEscala)) + '\0');
                 Marshal.Copy(arrByte, 0, valor, arrByte.Length);
             }
 
